@@ -25,6 +25,7 @@ public class CharectorGeneration : MonoBehaviour
         // Spawns one fighter every 0.2 seconds instead of all at once; anything reading PlayerChar
         // earlier still sees the prefabs.
         InvokeRepeating("playerspawn", 0.0f, 0.2f);
+        InvokeRepeating("opponentspawn", 0.0f, 0.2f);
     }
 
     void playerspawn()

@@ -1,0 +1,262 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The host's scenes, built as the editor would lay them out: GameObjects with the game's
+/// components and their inspector fields. Art is blank placeholders.
+/// </summary>
+public static partial class Scenes
+{
+    public static void Register()
+    {
+        Engine.Scenes.Add(("Loading", Loading));
+        Engine.Scenes.Add(("Menu", Menu));
+        Engine.Scenes.Add(("Tutorial", Tutorial));
+        Engine.Scenes.Add(("INGame", InGame));
+    }
+
+    static GameObject Obj(string name, GameObject parent = null, bool active = true, string tag = null)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent.transform);
+        if (tag != null) go.tag = tag;
+        if (!active) go.SetActive(false);
+        return go;
+    }
+
+    static T Comp<T>(string name, GameObject parent = null, bool active = true) where T : Component
+        => Obj(name, parent, active).AddComponent<T>();
+
+    static Text Label(string name, GameObject parent, string text = "")
+    {
+        var label = Comp<Text>(name, parent);
+        label.text = text;
+        return label;
+    }
+
+    static GameObject Button(string name, GameObject parent, bool active = true)
+    {
+        var go = Obj(name, parent, active);
+        go.AddComponent<Image>();
+        go.AddComponent<Button>();
+        return go;
+    }
+
+    static T Blank<T>(string name) where T : Object, new() => new T { name = name };
+
+    static T[] Blanks<T>(params string[] names) where T : Object, new() => names.Select(Blank<T>).ToArray();
+
+    static void Services()
+    {
+        // The ad, sign-in and social services live across scenes; a later copy removes itself.
+        var services = Obj("Services");
+        services.AddComponent<AdsManager>();
+        services.AddComponent<PlayGameServicesHandler>();
+        services.AddComponent<FacebookHandler>();
+    }
+
+    static void Managers()
+    {
+        var managers = Obj("Managers");
+        managers.AddComponent<MyAdsManager>().PopUpType = MyAdsManager.PopUpTypes.Design;
+        managers.AddComponent<Purchaser>();
+        managers.AddComponent<AchievementUnlockHandler>();
+        var sounds = managers.AddComponent<SoundsHandler>();
+        sounds.maudio_bgSource = Comp<AudioSource>("Music", managers);
+        sounds.maudio_effectSource = Comp<AudioSource>("Effects", managers);
+        sounds.mclip_bgSounds = Blanks<AudioClip>("MenuMusic", "CareerMusic", "LevelSelectionMusic", "GamePlayMusic");
+        sounds.mclip_effectSounds = Blanks<AudioClip>("Punch", "Slam", "CrowdCheer", "CrowdSad", "Death", "PinCount");
+        sounds.mclip_pinCounts = Blanks<AudioClip>("Count1", "Count2", "Count3");
+    }
+
+    static void Loading()
+    {
+        Services();
+        Obj("LoadingScreen").AddComponent<LoadingHandler>();
+    }
+
+    static readonly string[] WrestlerNames = { "Titan", "Blaze", "Viper", "Hammer", "Storm", "Rhino", "Cobra", "Falcon", "Brute", "Ghost" };
+
+    static void Menu()
+    {
+        Services();
+        Managers();
+        var ui = Obj("UI");
+        var uiHandler = ui.AddComponent<UIHandler>();
+        uiHandler.TweenoutDelay = 0.5f;
+        string[] pageNames = { "Title", "Settings", "Store", "Coins", "FreeCoins", "Mode", "QuickMatch", "Career", "LevelSelection", "CareerChoice", "Credits", "Rate", "RateNow" };
+        var pages = new GameObject[pageNames.Length];
+        for (int i = 0; i < pages.Length; i++)
+        {
+            pages[i] = Obj("Page" + i + " " + pageNames[i], ui, i == 0);
+            pages[i].AddComponent<PageAnimHandler>().PageID = i;
+        }
+        uiHandler.UI_Pages = pages;
+
+        // Title page 0 with the intro.
+        var title = Obj("TitleLogo", pages[0]);
+        var titleAnim = title.AddComponent<TitleAnimationHandler>();
+        titleAnim.mImg_sTitle = Comp<Image>("S", title);
+        titleAnim.mImg_wreTitle = Comp<Image>("Wre", title);
+        titleAnim.mImg_tlingTitle = Comp<Image>("Tling", title);
+        titleAnim.mImg_worldManiaTitle = Comp<Image>("WorldMania", title);
+        titleAnim.mImg_wreTitle.rectTransform.anchoredPosition = new Vector2(-120, 200);
+        titleAnim.mImg_tlingTitle.rectTransform.anchoredPosition = new Vector2(120, 200);
+        titleAnim.mImg_sTitle.rectTransform.anchoredPosition = new Vector2(0, 200);
+        titleAnim.mImg_worldManiaTitle.rectTransform.anchoredPosition = new Vector2(0, 120);
+        titleAnim.mpartSys_wre = Comp<ParticleSystem>("WreSparks", title);
+        titleAnim.mpartSys_tling = Comp<ParticleSystem>("TlingSparks", title);
+        titleAnim.mpartSys_worldMania = Comp<ParticleSystem>("WorldManiaSparks", title);
+        uiHandler.mImage_btRate = Button("RateButton", pages[0]).GetComponent<Image>();
+        uiHandler._soundBtn = Button("SoundButton", pages[0]).GetComponent<Image>();
+        uiHandler._SoundOn = Blank<Sprite>("SoundOn");
+        uiHandler._SoundOff = Blank<Sprite>("SoundOff");
+        Label("Coins", pages[0]).gameObject.AddComponent<CoinsStatus>();
+
+        // Settings, store, coin packs and free coins.
+        uiHandler.mtext_signIn = Label("SignInLabel", pages[1]);
+        var store = pages[2];
+        uiHandler.mtext_unlockAllLevels = Label("Label", Button("UnlockAllLevels", store));
+        uiHandler.mtext_unlockAllWrestlers = Label("Label", Button("UnlockAllWrestlers", store));
+        uiHandler.mtext_unlockAll = Label("Label", Button("UnlockAll", store));
+        uiHandler.mtext_pack1 = Label("Label", Button("Pack1", pages[3]));
+        uiHandler.mtext_pack2 = Label("Label", Button("Pack2", pages[3]));
+        uiHandler.mtext_pack3 = Label("Label", Button("Pack3", pages[3]));
+        uiHandler.mtext_pack4 = Label("Label", Button("Pack4", pages[3]));
+        uiHandler.mtext_pack5 = Label("Label", Button("Pack5", pages[3]));
+        var coinCount = Label("Coins", pages[3]);
+        coinCount.gameObject.AddComponent<UpdateCoinCount>()._CoinText = coinCount;
+        uiHandler.mg_fbLikeCoin = new[] { Button("FbLike", pages[4]), Button("FbLikeCoin", pages[4]) };
+        uiHandler.mg_InstaFollowCoin = new[] { Button("InstaFollow", pages[4]), Button("InstaFollowCoin", pages[4]) };
+        uiHandler.mg_youtubeSubCoin = new[] { Button("YoutubeSubscribe", pages[4]), Button("YoutubeSubscribeCoin", pages[4]) };
+        uiHandler.mg_twtFollowCoin = new[] { Button("TwitterFollow", pages[4]), Button("TwitterFollowCoin", pages[4]) };
+
+        var checks = ui.AddComponent<InAppButtonChecksForRemoval>();
+        checks.mg_unlockAllLevelsBtns = new[] { uiHandler.mtext_unlockAllLevels.transform.parent.gameObject };
+        checks.mg_unlockAllWrestlersBtns = new[] { uiHandler.mtext_unlockAllWrestlers.transform.parent.gameObject };
+        checks.mg_unlockAllBtns = new[] { uiHandler.mtext_unlockAll.transform.parent.gameObject };
+
+        // Popups over the title page.
+        uiHandler.Go_DiscountPage = Obj("DiscountPopUp", ui, false);
+        uiHandler.Go_DiscountPage.AddComponent<InGamePopUpAnimation>();
+        uiHandler.mtext_discount = Label("Message", uiHandler.Go_DiscountPage);
+        uiHandler.mtext_actualPrice = Label("ActualPrice", uiHandler.Go_DiscountPage);
+        uiHandler.mtext_discountPrice = Label("DiscountPrice", uiHandler.Go_DiscountPage);
+        uiHandler.Go_WelcomePopUp = Obj("WelcomePopUp", ui, false);
+        uiHandler.Go_WelcomePopUp.AddComponent<InGamePopUpAnimation>();
+        var welcomeEffect = uiHandler.Go_WelcomePopUp.AddComponent<MenuPopupAnimationEffect>();
+        welcomeEffect.go_BGpanel = Obj("Background", uiHandler.Go_WelcomePopUp);
+        welcomeEffect.PouUpobjects = new[] { Label("Welcome", uiHandler.Go_WelcomePopUp, "Welcome to the ring!").gameObject };
+
+        WrestlerPages(ui, uiHandler, pages);
+    }
+
+    /// <summary>The quick-match choice (page 6), career (7), levels (8) and career choice (9), with the wrestlers on a stage.</summary>
+    static void WrestlerPages(GameObject ui, UIHandler uiHandler, GameObject[] pages)
+    {
+        var stage = Obj("Stage");
+        var playerSpawn = Obj("PlayerSpawnPos", stage);
+        playerSpawn.transform.localPosition = new Vector3(-2, 0, 0);
+        var aiSpawn = Obj("AISpawnPos", stage);
+        aiSpawn.transform.localPosition = new Vector3(2, 0, 0);
+        aiSpawn.transform.rotation = Quaternion.Euler(0, 180, 0);
+        var careerSpawn = Obj("CareerPlayerPos", stage);
+
+        var prefabs = WrestlerNames.Select((n, i) => Engine.Build(() =>
+        {
+            var w = new GameObject("Wrestler" + i + " " + n);
+            w.AddComponent<Animator>();
+            return w;
+        }, true)).ToList();
+        var generation = Obj("CharacterGeneration").AddComponent<CharectorGeneration>();
+        generation.PlayerChar = prefabs.ToList();
+        generation.OpponentChar = prefabs.ToList();
+        generation.PlayerChar_Carrer = prefabs.ToList();
+
+        var foreGround = Obj("ForeGround").AddComponent<ForeGroundUIHandler>();
+        foreGround.mcanvasGroup_charPanel = Comp<CanvasGroup>("CharPanel", foreGround.gameObject);
+
+        var career = ui.AddComponent<WrestlerCareerDetails>();
+        career.mtext_playerName = Label("WrestlerName", pages[7]);
+        career.mtext_signatureName = Label("SignatureName", pages[7]);
+        career.mtext_finisherName = Label("FinisherName", pages[7]);
+        career.array_playerNames = WrestlerNames.ToArray();
+        career.array_signatureNames = new[] { "Thunder Bomb", "Cobra Clutch", "Spinebuster" };
+        career.array_finisherNames = new[] { "Skyfall Slam", "Final Verdict", "Earthquake Drop" };
+        career.mg_playerPosi = careerSpawn;
+
+        var buy = ui.AddComponent<CharacterBuyHandler>();
+        var quick = pages[6];
+        buy.mg_BuyWatchBtn = Obj("BuyWatch", quick);
+        buy.mg_playBtn = Button("PlayButton", quick);
+        buy.mg_buyCharacterBtn = Button("BuyButton", buy.mg_BuyWatchBtn);
+        buy.mg_fbShareBtn = Button("ShareButton", buy.mg_BuyWatchBtn);
+        buy.mg_watchVideo = Button("VideoButton", buy.mg_BuyWatchBtn);
+        buy.mtext_charPrice = Label("Price", buy.mg_buyCharacterBtn);
+        buy.mtext_videoCount = Label("VideosNeeded", buy.mg_watchVideo);
+        buy.mi_arrayPriceOfWrestler = new[] { 0, 0, 0, 1500, 2500, 3500, 5000, 6500, 8000, 10000 };
+        buy.mi_arrayWatchVideoCount = new[] { 0, 3, 3, 3, 3, 3, 3, 3, 3, 3 };
+
+        var details = WrestlerNames.Select(n => new CharSelectionHandler.PlayerDetails { Name = n }).ToArray();
+        var opponentDetails = WrestlerNames.Select(n => new CharSelectionHandler.OpponentDetails { Name = n }).ToArray();
+
+        var quickSelection = Obj("QuickSelection", quick).AddComponent<CharSelectionHandler>();
+        quickSelection.PlayerSpawnPos = playerSpawn;
+        quickSelection.AI_SpawnPos = aiSpawn;
+        quickSelection.Player_Details = details;
+        quickSelection.Opponent_Details = opponentDetails;
+        quickSelection.mtPlayerName = Label("PlayerName", quick);
+        quickSelection.mtOpponentName = Label("OpponentName", quick);
+        quickSelection.Player_PrevBtn = Button("PlayerPrev", quick);
+        quickSelection.Player_NxtBtn = Button("PlayerNext", quick);
+        quickSelection.AI_PrevBtn = Button("OpponentPrev", quick);
+        quickSelection.AI_NxtBtn = Button("OpponentNext", quick);
+        quickSelection.Selection_Buttons = new List<GameObject> { quickSelection.AI_PrevBtn, quickSelection.AI_NxtBtn, quickSelection.Player_PrevBtn, quickSelection.Player_NxtBtn };
+        quickSelection.script_characterBuyHandler = buy;
+        quickSelection.script_playerDetailsAnimation = DetailsPanel("PlayerDetails", quick, eSide.Left);
+        quickSelection.script_aiDetailsAnimation = DetailsPanel("OpponentDetails", quick, eSide.Right);
+
+        // The career choice shows no opponent picker, so its AI buttons stay empty.
+        var choice = pages[9];
+        var careerSelection = Obj("CareerSelection", choice).AddComponent<CharSelectionHandler>();
+        careerSelection.PlayerSpawnPos = careerSpawn;
+        careerSelection.AI_SpawnPos = aiSpawn;
+        careerSelection.Player_Details = details;
+        careerSelection.Opponent_Details = opponentDetails;
+        careerSelection.mtPlayerName = Label("PlayerName", choice);
+        careerSelection.Player_PrevBtn = Button("PlayerPrev", choice);
+        careerSelection.Player_NxtBtn = Button("PlayerNext", choice);
+        careerSelection.Selection_Buttons = new List<GameObject> { Button("BackButton", choice), careerSelection.Player_PrevBtn, careerSelection.Player_NxtBtn };
+        careerSelection.script_characterBuyHandler = buy;
+        careerSelection.script_playerDetailsAnimation = DetailsPanel("PlayerDetails", choice, eSide.Left);
+
+        var levels = pages[8].AddComponent<LevelSelectionHandler>();
+        levels.mbtn_levels = Enumerable.Range(1, 15).Select(i => Button("Level" + i, pages[8]).GetComponent<Button>()).ToArray();
+    }
+
+    static PlayerDetailsAnimation DetailsPanel(string name, GameObject page, eSide side)
+    {
+        var panel = Obj(name, page).AddComponent<PlayerDetailsAnimation>();
+        panel.mside = side;
+        panel.Nameboard = Obj("Nameboard", panel.gameObject);
+        panel.RightBoard = Obj("Statsboard", panel.gameObject);
+        panel.PouUpobjects = new[] { panel.Nameboard, panel.RightBoard };
+        panel.XLeftValArray = new[] { -250f, -250f };
+        panel.XRightValArray = new[] { 250f, 250f };
+        return panel;
+    }
+
+    static void Tutorial()
+    {
+        Services();
+        Managers();
+    }
+
+    static void InGame()
+    {
+        Services();
+        Managers();
+    }
+}

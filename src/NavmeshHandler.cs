@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class NavmeshHandler : MonoBehaviour
+{
+    public void SetDefaultPosition() { }
+    public void DisableNavmeshAgent() { }
+}

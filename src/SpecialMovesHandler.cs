@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SpecialMovesHandler : MonoBehaviour
+{
+    public static SpecialMovesHandler instance;
+    public void StartCombo() { }
+}
