@@ -90,6 +90,8 @@ public class Host
 
     static void Show(GameObject go, int depth)
     {
+        // Bare points (a transform and nothing active under it) are left out.
+        if (go.GetComponents<Component>().Length == 1 && !go.transform.Cast<Transform>().Any(t => t.gameObject.activeSelf)) return;
         var parts = new System.Collections.Generic.List<string> { go.name };
         if (go.transform.localScale.x == 0) parts.Add("(scale 0)");
         foreach (Component c in go.GetComponents<Component>())
@@ -97,10 +99,16 @@ public class Host
             switch (c)
             {
                 case Text t when t.text != "": parts.Add("\"" + t.text + "\""); break;
+                case TMPro.TextMeshPro t: parts.Add("\"" + t.text + "\""); break;
+                case TextMesh t: parts.Add("\"" + t.text + "\""); break;
                 case Image i when i.fillAmount < 1: parts.Add("fill " + i.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)); break;
                 case Image i when i.sprite: parts.Add("sprite " + i.sprite.name); break;
                 case Button b when !b.interactable: parts.Add("(disabled)"); break;
-                case Animator a: parts.Add("[" + a + (a.stateTag != "" ? " state " + a.stateTag : "") + "]"); break;
+                case Animator a when a.ToString() != "" || a.stateTag != "" || a.triggers.Count > 0:
+                    // Shown triggers count as played.
+                    parts.Add("[" + a + (a.stateTag != "" ? " state " + a.stateTag : "") + (a.triggers.Count > 0 ? " triggers " + string.Join(",", a.triggers) : "") + "]");
+                    a.triggers.Clear();
+                    break;
                 case CanvasGroup g when g.alpha < 1: parts.Add("alpha " + g.alpha.ToString("0.00", CultureInfo.InvariantCulture)); break;
             }
         }

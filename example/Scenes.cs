@@ -247,16 +247,4 @@ public static partial class Scenes
         panel.XRightValArray = new[] { 250f, 250f };
         return panel;
     }
-
-    static void Tutorial()
-    {
-        Services();
-        Managers();
-    }
-
-    static void InGame()
-    {
-        Services();
-        Managers();
-    }
 }

@@ -4,8 +4,8 @@ public class FruitSalad : MonoBehaviour {
 	// Use this for initialization
 
 	void Start () {
-		// Only the Fruit constructor runs here, because the object created is a plain Fruit.
-		Fruit a = new Fruit();
+		// The object created is an Apple, so Fruit's constructor runs and then Apple's.
+		Fruit a = new Apple();
 
 		// Both calls bind to Fruit's methods because the variable is declared as Fruit.
 		a.SayHello();
