@@ -94,6 +94,9 @@ public class Host
         if (go.GetComponents<Component>().Length == 1 && !go.transform.Cast<Transform>().Any(t => t.gameObject.activeSelf)) return;
         var parts = new System.Collections.Generic.List<string> { go.name };
         if (go.transform.localScale.x == 0) parts.Add("(scale 0)");
+        var rect = (RectTransform)go.transform;
+        if (go.GetComponent<Image>() && rect.anchoredPosition != Vector2.zero) parts.Add("at " + rect.anchoredPosition);
+        if (go.GetComponent<Image>() && rect.sizeDelta != new Vector2(100, 100)) parts.Add("size " + rect.sizeDelta);
         foreach (Component c in go.GetComponents<Component>())
         {
             switch (c)

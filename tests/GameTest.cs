@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +14,9 @@ public abstract class GameTest
 {
     protected readonly Host host = new Host();
 
+    static readonly FieldInfo[] sharedFields = typeof(StaticVariables).GetFields(BindingFlags.Static | BindingFlags.Public);
+    static readonly object[] launchValues = sharedFields.Select(f => f.GetValue(null)).ToArray();
+
     protected GameTest()
     {
         PlayerPrefs.FilePath = null;
@@ -25,7 +29,7 @@ public abstract class GameTest
     {
         Engine.ThrowExceptions = true;
         UnityEngine.Random.InitState(7);
-        typeof(StaticVariables).TypeInitializer.Invoke(null, null);
+        for (int i = 0; i < sharedFields.Length; i++) sharedFields[i].SetValue(null, launchValues[i]);
         UIHandler.PrevPage_Id = UIHandler.CurrPage_Id = 0;
         host.Launch();
     }
