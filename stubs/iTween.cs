@@ -74,6 +74,15 @@ public class iTween : MonoBehaviour
 
     static iTween Launch(GameObject target, Hashtable args, Kind kind)
     {
+        // A new move, scale or shake replaces the one of its kind running on the object, so the
+        // last call wins (several values may run side by side).
+        if (kind != Kind.Value)
+        {
+            foreach (iTween running in target.GetComponents<iTween>())
+            {
+                if (running.kind == kind) running.Remove();
+            }
+        }
         iTween tween = target.AddComponent<iTween>();
         tween.kind = kind;
         tween.args = args;
