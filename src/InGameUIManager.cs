@@ -154,7 +154,8 @@ public class InGameUIManager : MonoBehaviour
                 }
                 break;
             case "2x":
-                if (MyAdsManager.myScript)
+                // The button hides once the double reward is paid.
+                if (MyAdsManager.myScript && script_levelWinAnimation.obj_2XReward.activeInHierarchy)
                 {
                     MyAdsManager.myScript.Call_RewardVideo(RewardType.DoubleReward);
                 }

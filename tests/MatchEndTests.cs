@@ -1,0 +1,182 @@
+using UnityEngine;
+using Xunit;
+
+public class MatchEndTests : MatchTest
+{
+    void PinDownedOpponent()
+    {
+        Run("state Opponent LayOnFloor");
+        Input("pin");
+    }
+
+    void WinByPin()
+    {
+        PinDownedOpponent();
+        Tap();
+        Tap();
+        Tap();
+        Run("wait 2.1");
+    }
+
+    [Fact]
+    public void PinningTheOpponentCountsEachHitAndAMissLetsItGetUp()
+    {
+        StartMatch();
+        PinDownedOpponent();
+        Assert.Equal(-3, PlayerAnimator.GetInteger("ActionState"));
+        Assert.True(OpponentAnimator.GetBool("GetPinned"));
+        Assert.Equal(eCameraState.pinCam, StaticVariables.cameraState);
+        Assert.True(Manager.m_gPinBarPanel.activeSelf);
+        float before = Manager.mImg_pinPointer.rectTransform.anchoredPosition.x;
+        Run("wait 0.5");
+        Assert.NotEqual(before, Manager.mImg_pinPointer.rectTransform.anchoredPosition.x);
+        Tap();
+        Assert.Equal(1, Manager.mi_pinCount);
+        Tap(false);
+        Assert.False(Manager.m_gPinBarPanel.activeSelf);
+        Assert.False(OpponentAnimator.GetBool("GetPinned"));
+        Run("wait 1.1");
+        Assert.Equal((eCharacterActionState.Idle, eCharacterActionState.Idle), (StaticVariables.playerActionState, StaticVariables.opponentActionState));
+    }
+
+    [Fact]
+    public void AKnockedOutOpponentIsCountedOutAndTheWinPaysTheReward()
+    {
+        StartMatch();
+        Opponent.SendMessage("Damage", -100f);
+        Assert.Equal(eCharacterActionState.KnockOut, StaticVariables.opponentActionState);
+        Assert.Contains("Dead", OpponentAnimator.triggers);
+        PinDownedOpponent();
+        Assert.False(Manager.m_gPinBarPanel.activeSelf);
+        Run("wait 6.5");
+        Assert.Equal("3", Manager.mText_pinCountDown.text);
+        Assert.Equal(eCharacterActionState.Winner, StaticVariables.playerActionState);
+        Assert.Equal("YOU WIN", Find<TXtController>().mtext_result.text);
+        Assert.Equal(eCameraState.WinCamera, StaticVariables.cameraState);
+        Run("wait 8");
+        Assert.True(InGameUIManager.Instance.mg_levelCompletePage.activeSelf);
+        Assert.Equal(5500, StoreManager.GetCoins());
+        Assert.Equal("500", InGameUIManager.Instance.script_levelWinAnimation.txt_RewardsVal.text);
+        Run("press InGameUIManager.OnButtonClick 2x", "press InGameUIManager.OnButtonClick 2x");
+        Assert.Equal(6000, StoreManager.GetCoins());
+    }
+
+    [Fact]
+    public void ThreeHitsWinACareerLevelAndUnlockTheNext()
+    {
+        PlayerPrefs.SetInt("LevelUnlocked", 3);
+        StartMatch("carrer", 3);
+        WinByPin();
+        Assert.Equal(eCharacterActionState.Winner, StaticVariables.playerActionState);
+        Run("wait 7");
+        Assert.Equal(5000 + 750, StoreManager.GetCoins());
+        Assert.Equal(4, PlayerPrefs.GetInt("LevelUnlocked"));
+        Run("press InGameUIManager.OnButtonClick next", "wait 1.2");
+        Assert.Equal(4, PlayerPrefs.GetInt("CurrentLevel"));
+        Assert.Equal("INGame", Engine.CurrentScene);
+    }
+
+    [Fact]
+    public void BeingPinnedTapsEscapeAndMissesOrTimeoutsCountToALoss()
+    {
+        StartMatch();
+        Run("state Player LayOnFloor", "wait 1.1");
+        Assert.Equal(eCharacterActionState.Pinned, StaticVariables.playerActionState);
+        Assert.True(PlayerAnimator.GetBool("GetPinned"));
+        Tap(false);
+        Assert.Equal(1, Manager.mi_pinCount);
+        Run("wait 3.1");
+        Assert.Equal(2, Manager.mi_pinCount);
+        Tap();
+        Tap();
+        Tap();
+        Run("state Player -");
+        Assert.False(Manager.m_gPinBarPanel.activeSelf);
+        Run("wait 1.1");
+        Assert.Equal(eCharacterActionState.Idle, StaticVariables.playerActionState);
+
+        StartMatch();
+        Run("state Player LayOnFloor", "wait 1.1", "wait 9.1");
+        Assert.Equal(3, Manager.mi_pinCount);
+        Assert.False(InGameUIManager.Instance.mg_resumeVideoPage.activeSelf);
+        Run("wait 3");
+        Assert.True(InGameUIManager.Instance.mg_resumeVideoPage.activeSelf);
+    }
+
+    [Fact]
+    public void LossOffersTheResumeVideoOnceThenTheLevelFailPage()
+    {
+        StartMatch();
+        Player.SendMessage("Damage", -100f);
+        Run("state Player LayOnFloor", "wait 1.1", "wait 7.5");
+        Assert.True(InGameUIManager.Instance.mg_resumeVideoPage.activeSelf);
+        Run("press InGameUIManager.OnButtonClick watchvideo");
+        Assert.False(InGameUIManager.Instance.mg_resumeVideoPage.activeSelf);
+        Assert.Equal(1f, Fill(Manager.mImg_PlayerHealthBar));
+        Assert.False(StaticVariables.sv_bisPlayerKnockedOut);
+        Assert.Contains("Revive", PlayerAnimator.triggers);
+        Run("state Player -", "wait 1.1");
+        Assert.Equal(eCharacterActionState.Idle, StaticVariables.opponentActionState);
+
+        Player.SendMessage("Damage", -100f);
+        Run("state Player LayOnFloor", "wait 1.1", "wait 7.5");
+        Assert.False(InGameUIManager.Instance.mg_resumeVideoPage.activeSelf);
+        Assert.Equal(eCharacterActionState.Winner, StaticVariables.opponentActionState);
+        Assert.Equal("YOU LOSE", Find<TXtController>().mtext_result.text);
+        Run("wait 5.1");
+        Assert.True(InGameUIManager.Instance.mg_levelFailPage.activeSelf);
+        Assert.Equal(eInGameUIState.LevelFail, StaticVariables.inGameUIstate);
+
+        // Declining the video loses at once.
+        StartMatch();
+        Player.SendMessage("Damage", -100f);
+        Run("state Player LayOnFloor", "wait 8.6", "press InGameUIManager.OnButtonClick novideo", "wait 5.1");
+        Assert.True(InGameUIManager.Instance.mg_levelFailPage.activeSelf);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAfterItsPageComesInAndHomeGoesToTheMenu()
+    {
+        StartMatch();
+        Run("press InGameUIManager.OnButtonClick pause", "wait 1");
+        Assert.True(InGameUIManager.Instance.mg_pausePage.activeSelf);
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(Vector3.one, InGameUIManager.Instance.script_pauseAnimation.obj_ScalingButtons[1].transform.localScale);
+        Run("press InGameUIManager.OnButtonClick resume");
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(InGameUIManager.Instance.mg_pausePage.activeSelf);
+        Run("press InGameUIManager.OnButtonClick pause", "wait 1", "press InGameUIManager.OnButtonClick home", "wait 2.5");
+        Assert.Equal("Menu", Engine.CurrentScene);
+        Assert.Equal(new[] { 6 }, ActivePages());
+    }
+
+    [Fact]
+    public void RetryReloadsTheMatchThroughSceneZeroAndHomeLandsOnTheModePage()
+    {
+        StartMatch();
+        WinByPin();
+        Run("wait 7", "press InGameUIManager.OnButtonClick retry", "wait 0.1");
+        Assert.Equal("Loading", Engine.CurrentScene);
+        Assert.True(StaticVariables.sv_bretryGame);
+        Run("wait 1.2");
+        Assert.Equal("INGame", Engine.CurrentScene);
+        WinByPin();
+        Run("wait 7", "press InGameUIManager.OnButtonClick home", "wait 2.5");
+        Assert.Equal(new[] { 6 }, ActivePages());
+        Assert.Equal(new[] { 0, 5, 6 }, UIHandler.Instance.UIPage_List);
+    }
+
+    [Fact]
+    public void MatchPagesReachTheAdStandIn()
+    {
+        PlayerPrefs.SetInt("LevelUnlocked", 2);
+        StartMatch("carrer", 2);
+        MyAdsManager.myScript.PopUpType = MyAdsManager.PopUpTypes.Design;
+        WinByPin();
+        Run("wait 9");
+        Assert.True(InGameUIManager.Instance.mg_ratePage.activeSelf);
+        Run("press InGameUIManager.OnButtonClick ratenow");
+        Assert.Equal("Done", PlayerPrefs.GetString("RatedAlready"));
+        Assert.True(AdsManager.Instance.IsRated);
+    }
+}
