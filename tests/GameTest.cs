@@ -39,6 +39,17 @@ public abstract class GameTest
         foreach (string line in lines) host.Execute(line);
     }
 
+    /// <summary>What the commands print.</summary>
+    protected string Output(params string[] lines)
+    {
+        var log = new System.IO.StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        try { Run(lines); }
+        finally { Console.SetOut(console); }
+        return log.ToString().Replace("\r", "");
+    }
+
     /// <summary>Launch, through Loading, until the title intro has ended.</summary>
     protected void ToMenu() => Run("wait 6");
 

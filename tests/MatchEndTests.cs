@@ -119,11 +119,12 @@ public class MatchEndTests : MatchTest
         Assert.Equal(eCharacterActionState.Idle, StaticVariables.opponentActionState);
 
         Player.SendMessage("Damage", -100f);
-        Run("state Player LayOnFloor", "wait 1.1", "wait 7.5");
+        string log = Output("state Player LayOnFloor", "wait 1.1", "wait 7.5");
         Assert.False(InGameUIManager.Instance.mg_resumeVideoPage.activeSelf);
         Assert.Equal(eCharacterActionState.Winner, StaticVariables.opponentActionState);
         Assert.Equal("YOU LOSE", Find<TXtController>().mtext_result.text);
-        Run("wait 5.1");
+        log += Output("wait 5.1");
+        Assert.Contains("[ads] LevelFail ad", log);
         Assert.True(InGameUIManager.Instance.mg_levelFailPage.activeSelf);
         Assert.Equal(eInGameUIState.LevelFail, StaticVariables.inGameUIstate);
 
@@ -170,10 +171,15 @@ public class MatchEndTests : MatchTest
     public void MatchPagesReachTheAdStandIn()
     {
         PlayerPrefs.SetInt("LevelUnlocked", 2);
-        StartMatch("carrer", 2);
-        MyAdsManager.myScript.PopUpType = MyAdsManager.PopUpTypes.Design;
+        PlayerPrefs.SetInt("TutorialDone", 100);
+        PlayerPrefs.SetString("GameMode", "carrer");
+        PlayerPrefs.SetInt("CurrentLevel", 2);
+        ToMenu();
+        string log = Output("press UIHandler.OnButtonClick ingame", "wait 1.2");
+        Assert.Contains("[ads] InGame ad, level 2", log);
         WinByPin();
-        Run("wait 9");
+        log = Output("wait 9");
+        Assert.Contains("[ads] LevelComplete ad after 1 s, level 2", log);
         Assert.True(InGameUIManager.Instance.mg_ratePage.activeSelf);
         Run("press InGameUIManager.OnButtonClick ratenow");
         Assert.Equal("Done", PlayerPrefs.GetString("RatedAlready"));

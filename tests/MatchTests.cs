@@ -149,11 +149,14 @@ public class MatchTests : MatchTest
         int move = PlayerAnimator.GetInteger("ActionState");
         Assert.Contains(move, new[] { 1, 7 });
         Assert.Equal(eCharacterActionState.Signature, StaticVariables.playerActionState);
+        var blink = Find<CameraHandler>().mImg_blink;
         Run("event Player OpponentSignatureTake");
         Assert.Equal(eCameraState.PlayerSpecialCamera, StaticVariables.cameraState);
+        Assert.True(blink.color.a > 0.5f);
         Assert.True(OpponentAnimator.GetBool("TakeSpecial"));
-        Run("event Player ShakeCameraCall");
+        Run("event Player ShakeCameraCall", "wait 0.7");
         Assert.Equal(0.86f, Fill(Manager.mImg_OpponentHealthBar), 3);
+        Assert.Equal(0, blink.color.a);
         Run("event Player GoToSceen");
         Assert.Equal(move == 1 ? "THUNDER BOMB" : "BACKBREAKER", Find<TXtController>().mtext_moveName.text);
         Assert.Equal(eCameraState.screenCamera, StaticVariables.cameraState);

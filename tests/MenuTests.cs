@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -23,6 +21,21 @@ public class MenuTests : GameTest
         ToMenu();
         Assert.Equal(120, StoreManager.GetCoins());
         Assert.Equal(0, PlayerPrefs.GetInt("SoundStatus"));
+    }
+
+    [Fact]
+    public void TheStartLoadsThePrefsFileAndSavesItOnQuit()
+    {
+        string file = System.IO.Path.GetTempFileName();
+        System.IO.File.WriteAllText(file, "i\tTotalCash\t777\ni\tFirstTime\t1\n");
+        var input = System.Console.In;
+        System.Console.SetIn(new System.IO.StringReader("wait 6\npress UIHandler.OnButtonClick sound\nquit\n"));
+        try { Output(); Program.Main(new[] { "--prefs", file }); }
+        finally { System.Console.SetIn(input); }
+        string saved = System.IO.File.ReadAllText(file);
+        System.IO.File.Delete(file);
+        Assert.Contains("i\tTotalCash\t777", saved);
+        Assert.Contains("i\tSoundStatus\t0", saved);
     }
 
     [Fact]
@@ -116,17 +129,8 @@ public class MenuTests : GameTest
     [Fact]
     public void SmallScriptsRunWhenDroppedIn()
     {
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            Run("add FruitSalad", "add Benchmark03", "add DisableParticle", "wait 0.1");
-        }
-        finally
-        {
-            Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-        }
-        Assert.Contains("1st Apple Constructor Called\nHello, I am a fruit.\nThe fruit has been chopped.\nHello, I am an apple.\nThe apple has been chopped.", log.ToString().Replace("\r", ""));
+        string log = Output("add FruitSalad", "add Benchmark03", "add DisableParticle", "wait 0.1");
+        Assert.Contains("1st Apple Constructor Called\nHello, I am a fruit.\nThe fruit has been chopped.\nHello, I am an apple.\nThe apple has been chopped.", log);
         Assert.Equal(12, Engine.SceneObjects().Count(g => g.GetComponent<TMPro.TextMeshPro>()?.text == "@"));
         Assert.False(Engine.SceneObjects().First(g => g.name == "DisableParticle").activeSelf);
     }
