@@ -34,9 +34,7 @@ public class OpponentController : MonoBehaviour
 
     void ChangeStamina(float _value)
     {
-        float _before = stats.CurrentStamina;
-        stats.CurrentStamina = Mathf.Clamp(_before + _value, 0, stats.MaxStamina);
-        GameManager.instance.SetOpponentStaminaBar((stats.CurrentStamina - _before) / stats.MaxStamina);
+        GameManager.instance.SetOpponentStaminaBar(stats.ChangeStamina(_value));
     }
 
     // Sent by AnimationController and AnimationCalls.
@@ -52,9 +50,7 @@ public class OpponentController : MonoBehaviour
         {
             return;
         }
-        float _before = stats.CurrentHealth;
-        stats.CurrentHealth = Mathf.Clamp(_before + _damage, 0, stats.MaxHealth);
-        GameManager.instance.SetOpponentHealthBar((stats.CurrentHealth - _before) / stats.MaxHealth);
+        GameManager.instance.SetOpponentHealthBar(stats.ChangeHealth(_damage));
         if (stats.CurrentHealth <= 0)
         {
             StaticVariables.sv_bisAiKnockedOut = true;

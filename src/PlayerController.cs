@@ -234,9 +234,7 @@ public class PlayerController : MonoBehaviour
 
     void ChangeStamina(float _value)
     {
-        float _before = stats.CurrentStamina;
-        stats.CurrentStamina = Mathf.Clamp(_before + _value, 0, stats.MaxStamina);
-        GameManager.instance.SetPlayerStaminaBar((stats.CurrentStamina - _before) / stats.MaxStamina);
+        GameManager.instance.SetPlayerStaminaBar(stats.ChangeStamina(_value));
     }
 
     // Sent by AnimationController and AnimationCalls.
@@ -252,9 +250,7 @@ public class PlayerController : MonoBehaviour
         {
             return;
         }
-        float _before = stats.CurrentHealth;
-        stats.CurrentHealth = Mathf.Clamp(_before + _damage, 0, stats.MaxHealth);
-        GameManager.instance.SetPlayerHealthBar((stats.CurrentHealth - _before) / stats.MaxHealth);
+        GameManager.instance.SetPlayerHealthBar(stats.ChangeHealth(_damage));
         if (stats.CurrentHealth <= 0)
         {
             StaticVariables.sv_bisPlayerKnockedOut = true;

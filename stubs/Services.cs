@@ -10,8 +10,25 @@ public enum RewardType { Coins, Unlock, WatchToResume, DoubleReward }
 public enum ReachedPage { Menu, InGame, LevelComplete, LevelFail }
 public enum SignInEvent { None }
 
+/// <summary>One service object lives across scenes; a later copy removes itself.</summary>
+public abstract class Service<T> : MonoBehaviour where T : Service<T>
+{
+    public static T Instance;
+
+    void Awake()
+    {
+        if (Instance && Instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        Instance = (T)this;
+        DontDestroyOnLoad(gameObject);
+    }
+}
+
 /// <summary>Ads, rewarded videos, toasts, share and rate dialogs, and the ad setup's settings.</summary>
-public class AdsManager : MonoBehaviour
+public class AdsManager : Service<AdsManager>
 {
     [Serializable]
     public class ProductId
@@ -19,8 +36,6 @@ public class AdsManager : MonoBehaviour
         public string id;
         public bool isConsumable;
     }
-
-    public static AdsManager Instance;
 
     public bool IsTurnOffAdSetup;
     public string discountmsg = "Unlock all levels and wrestlers at a discount";
@@ -47,18 +62,6 @@ public class AdsManager : MonoBehaviour
 
     public bool IsRated => PlayerPrefs.GetString("RatedAlready") == "Done";
     public bool IsShared;
-
-    void Awake()
-    {
-        // One service object lives across scenes; a later copy removes itself.
-        if (Instance && Instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        Instance = this;
-        DontDestroyOnLoad(gameObject);
-    }
 
     public void SetStatus(ReachedPage page, int level) => Debug.Log("[ads] " + page + " ad, level " + level);
 
@@ -98,25 +101,13 @@ public class AdsManager : MonoBehaviour
 }
 
 /// <summary>Sign-in, leaderboard and achievements; signing in always succeeds and needs no account.</summary>
-public class PlayGameServicesHandler : MonoBehaviour
+public class PlayGameServicesHandler : Service<PlayGameServicesHandler>
 {
-    public static PlayGameServicesHandler Instance;
     public static event Action<bool> PlayGamesSignInEvent;
 
     bool signedIn;
     public long leaderboardScore;
     public readonly List<int> unlockedAchievements = new List<int>();
-
-    void Awake()
-    {
-        if (Instance && Instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        Instance = this;
-        DontDestroyOnLoad(gameObject);
-    }
 
     public bool IsSignedIn() => signedIn;
 
@@ -148,21 +139,8 @@ public class PlayGameServicesHandler : MonoBehaviour
     }
 }
 
-public class FacebookHandler : MonoBehaviour
+public class FacebookHandler : Service<FacebookHandler>
 {
-    public static FacebookHandler Instance;
-
-    void Awake()
-    {
-        if (Instance && Instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        Instance = this;
-        DontDestroyOnLoad(gameObject);
-    }
-
     public void Share() => Debug.Log("[facebook] share");
 }
 
