@@ -15,7 +15,6 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal double resumeAt;
         internal int resumeFrame;
-        internal bool unscaled;
         internal Coroutine waitFor;
         internal bool done;
     }
@@ -26,12 +25,6 @@ namespace UnityEngine
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
     }
 
     public static class Time
@@ -135,8 +128,7 @@ namespace UnityEngine
             for (Type t = type; t != null && found == null; t = t.BaseType)
             {
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == argCount
-                        || m.Name == name && argCount == 0 && m.GetParameters().Length == 1 && m.GetParameters()[0].IsOptional);
+                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == argCount);
             }
             return methods[(type, name, argCount)] = found;
         }
@@ -147,7 +139,7 @@ namespace UnityEngine
             MethodInfo m = Find(mb.GetType(), name, args?.Length ?? 0);
             if (m == null) return false;
             ParameterInfo[] ps = m.GetParameters();
-            object[] values = ps.Select((p, i) => args != null && i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+            object[] values = ps.Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
             try
             {
                 object result = m.Invoke(mb, values);
@@ -199,7 +191,7 @@ namespace UnityEngine
         static bool Ready(Coroutine co)
         {
             if (co.waitFor != null) return co.waitFor.done;
-            return Time.frameCount >= co.resumeFrame && (co.unscaled ? unscaledTime : scaledTime) >= co.resumeAt - 1e-6;
+            return Time.frameCount >= co.resumeFrame && scaledTime >= co.resumeAt - 1e-6;
         }
 
         static void Advance(Coroutine co)
@@ -216,9 +208,7 @@ namespace UnityEngine
                 object y = top.Current;
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 if (y is Coroutine other) { co.waitFor = other; if (other.done) continue; return; }
-                co.unscaled = y is WaitForSecondsRealtime;
-                double wait = y is WaitForSeconds w ? w.seconds : y is WaitForSecondsRealtime r ? r.seconds : 0;
-                co.resumeAt = (co.unscaled ? unscaledTime : scaledTime) + wait;
+                co.resumeAt = scaledTime + (y is WaitForSeconds w ? w.seconds : 0);
                 co.resumeFrame = Time.frameCount + 1;
                 return;
             }
@@ -236,9 +226,6 @@ namespace UnityEngine
             foreach (var i in invocations.Where(i => i.owner == (object)owner && (name == null || i.name == name))) i.cancelled = true;
             invocations.RemoveAll(i => i.cancelled);
         }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-            => invocations.Any(i => i.owner == (object)owner && i.name == name && !i.cancelled);
 
         internal static void Destroy(Object obj)
         {

@@ -59,7 +59,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogException(Exception e) => Console.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
     }
@@ -80,7 +79,7 @@ namespace UnityEngine
 
     public static class Screen { public static int sleepTimeout = SleepTimeout.SystemSetting; }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer, LinuxPlayer }
+    public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer }
 
     public static class Application
     {
@@ -100,7 +99,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public AudioClip lastOneShot { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
         public void PlayOneShot(AudioClip oneShot) => lastOneShot = oneShot;
     }
 
@@ -133,7 +131,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.Remove(name);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(stateTag);
 
         public override string ToString()
@@ -144,11 +141,9 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Sprite : Object { }
     public class Material : Object { public Texture mainTexture; }
     public class Font : Object { public Material material = new Material(); }

@@ -100,8 +100,6 @@ namespace UnityEngine
             else if (was && !activeInHierarchy) Engine.Deactivate(this);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && c);
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && c);
@@ -154,11 +152,6 @@ namespace UnityEngine
         {
             return Engine.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         }
-
-        public static GameObject Find(string name)
-        {
-            return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
     }
 
     public class Component : Object
@@ -195,8 +188,6 @@ namespace UnityEngine
                 else if (!value && onEnabled) { onEnabled = false; Engine.Call(mb, "OnDisable"); }
             }
         }
-
-        public bool isActiveAndEnabled => m_enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -205,12 +196,10 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Invoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -240,8 +229,6 @@ namespace UnityEngine
         }
 
         public Transform root => m_parent == null ? this : m_parent.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
@@ -254,8 +241,6 @@ namespace UnityEngine
         }
 
         public Quaternion rotation { get => m_rotation; set => m_rotation = value; }
-        public Quaternion localRotation { get => m_rotation; set => m_rotation = value; }
-        public Vector3 eulerAngles { get => m_rotation.eulerAngles; set => m_rotation = Quaternion.Euler(value.x, value.y, value.z); }
         public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
     }
 

@@ -29,8 +29,6 @@ namespace UnityEngine
         public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
-        public static Vector3 forward => new Vector3(0, 0, 1);
-        public static Vector3 up => new Vector3(0, 1, 0);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this * (1 / m) : zero; } }
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -42,9 +40,6 @@ namespace UnityEngine
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public override bool Equals(object o) => o is Vector3 v && v == this;
         public override int GetHashCode() => HashCode.Combine(x, y, z);
         public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
@@ -152,7 +147,6 @@ namespace UnityEngine
         public static float Max(float a, float b) => Math.Max(a, b);
         public static int Min(int a, int b) => Math.Min(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);
-        public static float Abs(float v) => Math.Abs(v);
     }
 
     public static class Random
@@ -167,7 +161,5 @@ namespace UnityEngine
 
         /// <summary>Number from min to max, both included.</summary>
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-
-        public static float value => (float)rng.NextDouble();
     }
 }
