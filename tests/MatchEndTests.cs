@@ -32,7 +32,13 @@ public class MatchEndTests : MatchTest
         Assert.NotEqual(before, Manager.mImg_pinPointer.rectTransform.anchoredPosition.x);
         Tap();
         Assert.Equal(1, Manager.mi_pinCount);
-        Tap(false);
+        // A tap exactly on the region's edge hits; just outside it misses.
+        var region = Manager.mImg_tapRegion.rectTransform;
+        Manager.mImg_pinPointer.rectTransform.anchoredPosition = new Vector2(region.anchoredPosition.x - region.sizeDelta.x / 2, 0);
+        Input("tap");
+        Assert.Equal(2, Manager.mi_pinCount);
+        Manager.mImg_pinPointer.rectTransform.anchoredPosition = new Vector2(region.anchoredPosition.x + region.sizeDelta.x / 2 + 0.5f, 0);
+        Input("tap");
         Assert.False(Manager.m_gPinBarPanel.activeSelf);
         Assert.False(OpponentAnimator.GetBool("GetPinned"));
         Run("wait 1.1");

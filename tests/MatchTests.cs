@@ -167,6 +167,7 @@ public class MatchTests : MatchTest
         Assert.False(Manager.mImg_btnGrapple.gameObject.activeSelf);
         Run("wait 3.1");
         Assert.True(Manager.mImg_btnGrapple.gameObject.activeSelf);
+        Assert.Contains("AI ATTACK", Output("wait 6"));
     }
 
     [Fact]

@@ -33,12 +33,14 @@ public class SelectionTests : GameTest
         Assert.Equal((2, 3), (PlayerPrefs.GetInt("QuickPlayer"), PlayerPrefs.GetInt("QuickAI")));
         Assert.Equal(3, StaticVariables.sv_iwrestlerSpecial);
 
-        for (int i = 0; i < 9; i++) Run("press CharSelectionHandler.AI_SelectionNext");
+        // Next and Prev are pressed only while shown; with the opponent on the last wrestler the
+        // player's Next hides one before it.
+        while (Quick.AI_NxtBtn.activeSelf) Run("press CharSelectionHandler.AI_SelectionNext");
         Assert.Equal(9, Quick.AI_Index);
-        Assert.False(Quick.AI_NxtBtn.activeSelf);
-        for (int i = 0; i < 9; i++) Run("press CharSelectionHandler.PlayerSelectionNext");
-        Assert.Equal(9, Quick.Player_Index);
-        Assert.Equal("Ghost", Quick.mtPlayerName.text);
+        while (Quick.Player_NxtBtn.activeSelf) Run("press CharSelectionHandler.PlayerSelectionNext");
+        Assert.Equal((8, "Brute"), (Quick.Player_Index, Quick.mtPlayerName.text));
+        while (Quick.Player_PrevBtn.activeSelf) Run("press CharSelectionHandler.PlayerSelectionPrev");
+        Assert.Equal(0, Quick.Player_Index);
     }
 
     [Fact]
