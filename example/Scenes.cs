@@ -199,41 +199,35 @@ public static partial class Scenes
         buy.mi_arrayPriceOfWrestler = new[] { 0, 0, 0, 1500, 2500, 3500, 5000, 6500, 8000, 10000 };
         buy.mi_arrayWatchVideoCount = new[] { 0, 3, 3, 3, 3, 3, 3, 3, 3, 3 };
 
-        var details = WrestlerNames.Select(n => new CharSelectionHandler.PlayerDetails { Name = n }).ToArray();
-        var opponentDetails = WrestlerNames.Select(n => new CharSelectionHandler.OpponentDetails { Name = n }).ToArray();
-
-        var quickSelection = Obj("QuickSelection", quick).AddComponent<CharSelectionHandler>();
-        quickSelection.PlayerSpawnPos = playerSpawn;
-        quickSelection.AI_SpawnPos = aiSpawn;
-        quickSelection.Player_Details = details;
-        quickSelection.Opponent_Details = opponentDetails;
-        quickSelection.mtPlayerName = Label("PlayerName", quick);
-        quickSelection.mtOpponentName = Label("OpponentName", quick);
-        quickSelection.Player_PrevBtn = Button("PlayerPrev", quick);
-        quickSelection.Player_NxtBtn = Button("PlayerNext", quick);
-        quickSelection.AI_PrevBtn = Button("OpponentPrev", quick);
-        quickSelection.AI_NxtBtn = Button("OpponentNext", quick);
-        quickSelection.Selection_Buttons = new List<GameObject> { quickSelection.AI_PrevBtn, quickSelection.AI_NxtBtn, quickSelection.Player_PrevBtn, quickSelection.Player_NxtBtn };
-        quickSelection.script_characterBuyHandler = buy;
-        quickSelection.script_playerDetailsAnimation = DetailsPanel("PlayerDetails", quick, eSide.Left);
-        quickSelection.script_aiDetailsAnimation = DetailsPanel("OpponentDetails", quick, eSide.Right);
+        var quickChoice = Selection("QuickSelection", pages[6], playerSpawn, aiSpawn, buy);
+        quickChoice.mtOpponentName = Label("OpponentName", pages[6]);
+        quickChoice.AI_PrevBtn = Button("OpponentPrev", pages[6]);
+        quickChoice.AI_NxtBtn = Button("OpponentNext", pages[6]);
+        quickChoice.Selection_Buttons = new List<GameObject> { quickChoice.AI_PrevBtn, quickChoice.AI_NxtBtn, quickChoice.Player_PrevBtn, quickChoice.Player_NxtBtn };
+        quickChoice.script_aiDetailsAnimation = DetailsPanel("OpponentDetails", pages[6], eSide.Right);
 
         // The career choice shows no opponent picker, so its AI buttons stay empty.
-        var choice = pages[9];
-        var careerSelection = Obj("CareerSelection", choice).AddComponent<CharSelectionHandler>();
-        careerSelection.PlayerSpawnPos = careerSpawn;
-        careerSelection.AI_SpawnPos = aiSpawn;
-        careerSelection.Player_Details = details;
-        careerSelection.Opponent_Details = opponentDetails;
-        careerSelection.mtPlayerName = Label("PlayerName", choice);
-        careerSelection.Player_PrevBtn = Button("PlayerPrev", choice);
-        careerSelection.Player_NxtBtn = Button("PlayerNext", choice);
-        careerSelection.Selection_Buttons = new List<GameObject> { Button("BackButton", choice), careerSelection.Player_PrevBtn, careerSelection.Player_NxtBtn };
-        careerSelection.script_characterBuyHandler = buy;
-        careerSelection.script_playerDetailsAnimation = DetailsPanel("PlayerDetails", choice, eSide.Left);
+        var careerChoice = Selection("CareerSelection", pages[9], careerSpawn, aiSpawn, buy);
+        careerChoice.Selection_Buttons = new List<GameObject> { Button("BackButton", pages[9]), careerChoice.Player_PrevBtn, careerChoice.Player_NxtBtn };
 
         var levels = pages[8].AddComponent<LevelSelectionHandler>();
         levels.mbtn_levels = Enumerable.Range(1, 15).Select(i => Button("Level" + i, pages[8]).GetComponent<Button>()).ToArray();
+    }
+
+    /// <summary>A wrestler choice on its page: the player's side, as both the quick and the career choice have it.</summary>
+    static CharSelectionHandler Selection(string name, GameObject page, GameObject playerSpawn, GameObject aiSpawn, CharacterBuyHandler buy)
+    {
+        var selection = Obj(name, page).AddComponent<CharSelectionHandler>();
+        selection.PlayerSpawnPos = playerSpawn;
+        selection.AI_SpawnPos = aiSpawn;
+        selection.Player_Details = WrestlerNames.Select(n => new CharSelectionHandler.PlayerDetails { Name = n }).ToArray();
+        selection.Opponent_Details = WrestlerNames.Select(n => new CharSelectionHandler.OpponentDetails { Name = n }).ToArray();
+        selection.mtPlayerName = Label("PlayerName", page);
+        selection.Player_PrevBtn = Button("PlayerPrev", page);
+        selection.Player_NxtBtn = Button("PlayerNext", page);
+        selection.script_characterBuyHandler = buy;
+        selection.script_playerDetailsAnimation = DetailsPanel("PlayerDetails", page, eSide.Left);
+        return selection;
     }
 
     static PlayerDetailsAnimation DetailsPanel(string name, GameObject page, eSide side)

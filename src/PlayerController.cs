@@ -49,8 +49,8 @@ public class PlayerController : MonoBehaviour
 
         // While the opponent lies down the pin button shows, and the corner jump is offered once
         // for a short while when stamina is above half.
-        bool _opponentDown = script_animCalls.IsOpponentDown() && !mb_isPinning && IsFree();
-        if (_opponentDown)
+        bool _opponentDown = script_animCalls.IsOpponentDown();
+        if (_opponentDown && !mb_isPinning && IsFree())
         {
             GameManager.instance.ActivatePinButton();
             if (!mb_jumpOffered && stats.CurrentStamina > stats.MaxStamina / 2f)
@@ -63,7 +63,7 @@ public class PlayerController : MonoBehaviour
         else
         {
             GameManager.instance.DeactivatePinButton();
-            if (!script_animCalls.IsOpponentDown())
+            if (!_opponentDown)
             {
                 mb_jumpOffered = false;
             }
