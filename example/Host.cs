@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -59,18 +58,30 @@ public class Host
         return go;
     }
 
-    /// <summary>A button's onClick: the method of the first active, enabled component of that type, the argument converted.</summary>
+    /// <summary>
+    /// A click on the current scene's shown button that is wired to that method and argument: the
+    /// method runs on the first active, enabled component of that type, the argument converted.
+    /// </summary>
     static void Press(string target, string arg)
     {
+        Button button = Engine.SceneObjects().Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b && Shown(b)
+            && target.Equals(b.onClickMethod, StringComparison.OrdinalIgnoreCase) && (arg ?? "").Equals(b.onClickArgument ?? "", StringComparison.OrdinalIgnoreCase));
         int dot = target.LastIndexOf('.');
-        Type type = dot > 0 ? ScriptType(target.Substring(0, dot)) : null;
+        Type type = button ? ScriptType(target.Substring(0, dot)) : null;
         var script = type == null ? null : Engine.SceneObjects().Where(g => g.activeInHierarchy)
             .Select(g => g.GetComponent(type) as MonoBehaviour).FirstOrDefault(c => c && c.enabled);
-        MethodInfo method = script?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-            .FirstOrDefault(m => m.Name.Equals(target.Substring(dot + 1), StringComparison.OrdinalIgnoreCase) && m.GetParameters().Length == (arg == null ? 0 : 1));
-        if (method == null) { Console.WriteLine("no active button for " + target + (arg == null ? "" : " " + arg)); return; }
-        Engine.Call(script, method.Name, arg == null ? null : new object[] { arg });
+        if (!script) { Console.WriteLine("no active button for " + target + (arg == null ? "" : " " + arg)); return; }
+        Engine.Call(script, button.onClickMethod.Substring(dot + 1), arg == null ? null : new object[] { button.onClickArgument });
         Engine.Step(FrameTime);
+    }
+
+    /// <summary>Shown: active, no scale of zero up its parents, its image enabled and the button interactable.</summary>
+    static bool Shown(Button button)
+    {
+        for (Transform t = button.transform; t != null; t = t.parent)
+            if (t.localScale.x == 0) return false;
+        var image = button.GetComponent<Image>();
+        return button.gameObject.activeInHierarchy && button.interactable && (!image || image.enabled);
     }
 
     static void Add(string name)
@@ -81,7 +92,7 @@ public class Host
         Engine.Step(FrameTime);
     }
 
-    /// <summary>The active objects with their texts, bar fills, sprites and animator values.</summary>
+    /// <summary>The active objects with their texts, bar fills, sprites, alphas, renderers, world places and animator values.</summary>
     public static void Show()
     {
         Console.WriteLine("scene " + Engine.CurrentScene + ", time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + (Time.timeScale != 1 ? ", timeScale " + Time.timeScale : ""));
@@ -97,6 +108,7 @@ public class Host
         var rect = (RectTransform)go.transform;
         if (go.GetComponent<Image>() && rect.anchoredPosition != Vector2.zero) parts.Add("at " + rect.anchoredPosition);
         if (go.GetComponent<Image>() && rect.sizeDelta != new Vector2(100, 100)) parts.Add("size " + rect.sizeDelta);
+        if (go.GetComponent<Camera>() || go.tag == "Player" || go.tag == "Opponent") parts.Add("world " + go.transform.position);
         foreach (Component c in go.GetComponents<Component>())
         {
             switch (c)
@@ -104,8 +116,13 @@ public class Host
                 case Text t when t.text != "": parts.Add("\"" + t.text + "\""); break;
                 case TMPro.TextMeshPro t: parts.Add("\"" + t.text + "\""); break;
                 case TextMesh t: parts.Add("\"" + t.text + "\""); break;
-                case Image i when i.fillAmount < 1: parts.Add("fill " + i.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)); break;
-                case Image i when i.sprite: parts.Add("sprite " + i.sprite.name); break;
+                case Image i:
+                    if (!i.enabled) parts.Add("(image off)");
+                    if (i.fillAmount < 1) parts.Add("fill " + i.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+                    if (i.sprite) parts.Add("sprite " + i.sprite.name);
+                    if (i.color.a < 1) parts.Add("alpha " + i.color.a.ToString("0.00", CultureInfo.InvariantCulture));
+                    break;
+                case Renderer r: parts.Add("[" + (r.enabled ? "on" : "off") + (r.material.mainTexture ? " texture " + r.material.mainTexture.name : "") + "]"); break;
                 case Button b when !b.interactable: parts.Add("(disabled)"); break;
                 case Animator a when a.ToString() != "" || a.stateTag != "" || a.triggers.Count > 0:
                     // Shown triggers count as played.

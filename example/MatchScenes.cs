@@ -90,10 +90,13 @@ public static partial class Scenes
         gm.mtext_staminaLowIndicator = Label("LowStamina", hud, "LOW STAMINA");
         gm.mtext_staminaLowIndicator.gameObject.AddComponent<Animator>();
         gm.mtext_staminaLowIndicator.gameObject.SetActive(false);
-        gm.mImg_btnGrapple = Button("GrappleButton", hud).GetComponent<Image>();
-        gm.mImg_btnCornerJump = Button("CornerJumpButton", hud, false).GetComponent<Image>();
-        gm.m_gBtnPin = Button("PinButton", hud, false);
-        gm.mImg_Counter = Button("CounterButton", hud).GetComponent<Image>();
+        const string fight = "PlayerController.OnButtonInput";
+        Button("PunchRegion", hud, fight, "punch");
+        Button("KickRegion", hud, fight, "kick");
+        gm.mImg_btnGrapple = Button("GrappleButton", hud, fight, "grapple").GetComponent<Image>();
+        gm.mImg_btnCornerJump = Button("CornerJumpButton", hud, fight, "cornerjump", false).GetComponent<Image>();
+        gm.m_gBtnPin = Button("PinButton", hud, fight, "pin", false);
+        gm.mImg_Counter = Button("CounterButton", hud, fight, "counter").GetComponent<Image>();
         gm.mrect_counterRegion = (RectTransform)Obj("CounterRegion", hud).transform;
         gm.mrect_counterRegion.sizeDelta = new Vector2(300, 200);
         gm.mrect_counterRegion.gameObject.AddComponent<BoxCollider2D>();
@@ -101,13 +104,14 @@ public static partial class Scenes
         gm.mImg_tapRegion = Comp<Image>("TapRegion", gm.m_gPinBarPanel);
         gm.mImg_pinPointer = Comp<Image>("PinPointer", gm.m_gPinBarPanel);
         gm.mtext_tapNow = Label("TapNow", gm.m_gPinBarPanel);
+        Button("TapScreen", gm.m_gPinBarPanel, fight, "tap");
 
         var boosters = Obj("Boosters", hud).AddComponent<BoostersHandler>();
         boosters.mf_powerBoosterTime = 10;
         boosters.mf_staminaBoosterTimer = 10;
-        var powerBtn = Button("PowerBooster", boosters.gameObject);
-        var staminaBtn = Button("StaminaBooster", boosters.gameObject);
-        var healthBtn = Button("HealthBooster", boosters.gameObject);
+        var powerBtn = Button("PowerBooster", boosters.gameObject, "BoostersHandler.OnButtonInput", "powerbooster");
+        var staminaBtn = Button("StaminaBooster", boosters.gameObject, "BoostersHandler.OnButtonInput", "staminabooster");
+        var healthBtn = Button("HealthBooster", boosters.gameObject, "BoostersHandler.OnButtonInput", "healthbooster");
         boosters.mtext_powerBoosterCount = Label("Count", powerBtn);
         boosters.mtext_staminaBoosterCount = Label("Count", staminaBtn);
         boosters.mtext_healthBoosterCount = Label("Count", healthBtn);
@@ -125,6 +129,8 @@ public static partial class Scenes
         specials.mg_swipePanel = Obj("SwipePanel", specials.gameObject);
         specials.mtext_swipeDirection = Label("Direction", specials.mg_swipePanel);
         specials.mImg_swipeTimer = Bar("SwipeTimer", specials.mg_swipePanel, 1);
+        foreach (string direction in new[] { "up", "down", "left", "right" })
+            Button("Swipe " + direction, specials.mg_swipePanel, "SpecialMovesHandler.OnButtonInput", direction);
 
         Obj("CounterTicker").AddComponent<CounterTickerHandler>();
 
@@ -147,26 +153,37 @@ public static partial class Scenes
         cameras.mImg_blink.color = Color.clear;
 
         var ui = Obj("InGameUI").AddComponent<InGameUIManager>();
+        GameObject PageButton(string name, GameObject page) => Button(name, page, "InGameUIManager.OnButtonClick", name.ToLowerInvariant());
+        PageButton("Pause", hud);
         ui.mg_levelCompletePage = Obj("LevelComplete", ui.gameObject, false);
         var win = ui.script_levelWinAnimation = ui.mg_levelCompletePage.AddComponent<LevelWinAnimationHandler>();
         win.obj_WellDone = Label("WellDone", ui.mg_levelCompletePage, "WELL DONE").gameObject;
         win.obj_LevelWin = Label("LevelWin", ui.mg_levelCompletePage, "LEVEL COMPLETE").gameObject;
         win.obj_Rewards = Obj("Rewards", ui.mg_levelCompletePage);
         win.txt_RewardsVal = Label("Value", win.obj_Rewards);
-        win.obj_2XReward = Button("2xReward", ui.mg_levelCompletePage);
-        win.obj_ScalingButtons = new[] { Button("Home", ui.mg_levelCompletePage), Button("Retry", ui.mg_levelCompletePage), Button("Next", ui.mg_levelCompletePage) };
+        // The 2x button pops in with the others once the reward is known.
+        win.obj_2XReward = PageButton("2x", ui.mg_levelCompletePage);
+        win.obj_ScalingButtons = new[] { win.obj_2XReward, PageButton("Home", ui.mg_levelCompletePage), PageButton("Retry", ui.mg_levelCompletePage) };
         ui.mg_levelFailPage = Obj("LevelFail", ui.gameObject, false);
         Label("Title", ui.mg_levelFailPage, "LEVEL FAILED");
+        PageButton("Home", ui.mg_levelFailPage);
+        PageButton("Retry", ui.mg_levelFailPage);
         ui.mg_resumeVideoPage = Obj("ResumeVideo", ui.gameObject, false);
         Label("Title", ui.mg_resumeVideoPage, "WATCH A VIDEO TO CONTINUE?");
+        PageButton("WatchVideo", ui.mg_resumeVideoPage);
+        PageButton("NoVideo", ui.mg_resumeVideoPage);
         ui.mg_pausePage = Obj("Pause", ui.gameObject, false);
         var pause = ui.script_pauseAnimation = ui.mg_pausePage.AddComponent<PauseAnimationHandler>();
         pause.obj_GamePaused = Label("GamePaused", ui.mg_pausePage, "GAME PAUSED").gameObject;
-        pause.obj_ScalingButtons = new[] { Button("Resume", ui.mg_pausePage), Button("Home", ui.mg_pausePage) };
+        pause.obj_ScalingButtons = new[] { PageButton("Resume", ui.mg_pausePage), PageButton("Home", ui.mg_pausePage) };
         ui.mg_ratePage = Obj("Rate", ui.gameObject, false);
         Label("Title", ui.mg_ratePage, "RATE US");
+        PageButton("RateNow", ui.mg_ratePage);
+        PageButton("Close", ui.mg_ratePage);
         ui.mg_sharePage = Obj("Share", ui.gameObject, false);
         Label("Title", ui.mg_sharePage, "SHARE");
+        PageButton("Share", ui.mg_sharePage);
+        PageButton("Close", ui.mg_sharePage);
 
         if (!tutorial)
         {
@@ -189,6 +206,7 @@ public static partial class Scenes
         lessons.mcanvasgrp_rightPunch.alpha = lessons.mcanvasgrp_leftKick.alpha = 0;
         lessons.mImg_TutorialPanel = Comp<Image>("TutorialPanel", lessons.mg_tutorialGroup);
         lessons.mtext_tutorial = Label("Text", lessons.mImg_TutorialPanel.gameObject);
+        Button("Continue", lessons.mImg_TutorialPanel.gameObject, "TutorialManager.ShowTutorial", "-1");
         lessons.mImg_specialInstruction = Comp<Image>("Instruction", lessons.mg_tutorialGroup);
         lessons.mImg_specialInstruction.gameObject.SetActive(false);
         lessons.msprite_arrayInstructions = Blanks<Sprite>("CounterLesson", "PinnedLesson", "SwipeLesson", "JumpLesson", "PinLesson");

@@ -36,13 +36,19 @@ public static partial class Scenes
         return label;
     }
 
-    static GameObject Button(string name, GameObject parent, bool active = true)
+    /// <summary>A button with its image, wired as the inspector's On Click () to "Component.Method" and its argument.</summary>
+    static GameObject Button(string name, GameObject parent, string onClick = null, string argument = null, bool active = true)
     {
         var go = Obj(name, parent, active);
         go.AddComponent<Image>();
-        go.AddComponent<Button>();
+        var button = go.AddComponent<Button>();
+        button.onClickMethod = onClick;
+        button.onClickArgument = argument;
         return go;
     }
+
+    /// <summary>A menu button: UIHandler.OnButtonClick with its name.</summary>
+    static GameObject MenuButton(string name, GameObject parent, string argument) => Button(name, parent, "UIHandler.OnButtonClick", argument);
 
     static T Blank<T>(string name) where T : Object, new() => new T { name = name };
 
@@ -92,6 +98,7 @@ public static partial class Scenes
         {
             pages[i] = Obj("Page" + i + " " + pageNames[i], ui, i == 0);
             pages[i].AddComponent<PageAnimHandler>().PageID = i;
+            if (i > 0) MenuButton("BackButton", pages[i], "back");
         }
         uiHandler.UI_Pages = pages;
 
@@ -109,26 +116,32 @@ public static partial class Scenes
         titleAnim.mpartSys_wre = Comp<ParticleSystem>("WreSparks", title);
         titleAnim.mpartSys_tling = Comp<ParticleSystem>("TlingSparks", title);
         titleAnim.mpartSys_worldMania = Comp<ParticleSystem>("WorldManiaSparks", title);
-        uiHandler.mImage_btRate = Button("RateButton", pages[0]).GetComponent<Image>();
-        uiHandler._soundBtn = Button("SoundButton", pages[0]).GetComponent<Image>();
+        MenuButton("PlayButton", pages[0], "play");
+        foreach (string page in new[] { "settings", "store", "coins", "freecoins", "more", "leaderboard", "achievements" })
+            MenuButton(char.ToUpperInvariant(page[0]) + page.Substring(1) + "Button", pages[0], page);
+        uiHandler.mImage_btRate = MenuButton("RateButton", pages[0], "rate").GetComponent<Image>();
+        uiHandler._soundBtn = MenuButton("SoundButton", pages[0], "sound").GetComponent<Image>();
         uiHandler._SoundOn = Blank<Sprite>("SoundOn");
         uiHandler._SoundOff = Blank<Sprite>("SoundOff");
         Label("Coins", pages[0]).gameObject.AddComponent<CoinsStatus>();
 
         // Settings, store, coin packs and free coins.
-        uiHandler.mtext_signIn = Label("SignInLabel", pages[1]);
+        uiHandler.mtext_signIn = Label("Label", MenuButton("SignIn", pages[1], "signin"));
+        MenuButton("CreditsButton", pages[1], "credits");
+        MenuButton("PromoButton", pages[1], "promo");
         var store = pages[2];
-        uiHandler.mtext_unlockAllLevels = Label("Label", Button("UnlockAllLevels", store));
-        uiHandler.mtext_unlockAllWrestlers = Label("Label", Button("UnlockAllWrestlers", store));
-        uiHandler.mtext_unlockAll = Label("Label", Button("UnlockAll", store));
-        uiHandler.mtext_pack1 = Label("Label", Button("Pack1", pages[3]));
-        uiHandler.mtext_pack2 = Label("Label", Button("Pack2", pages[3]));
-        uiHandler.mtext_pack3 = Label("Label", Button("Pack3", pages[3]));
-        uiHandler.mtext_pack4 = Label("Label", Button("Pack4", pages[3]));
-        uiHandler.mtext_pack5 = Label("Label", Button("Pack5", pages[3]));
+        uiHandler.mtext_unlockAllLevels = Label("Label", MenuButton("UnlockAllLevels", store, "unlockalllevels"));
+        uiHandler.mtext_unlockAllWrestlers = Label("Label", MenuButton("UnlockAllWrestlers", store, "unlockallwrestlers"));
+        uiHandler.mtext_unlockAll = Label("Label", MenuButton("UnlockAll", store, "unlockall"));
+        uiHandler.mtext_pack1 = Label("Label", MenuButton("Pack1", pages[3], "p1"));
+        uiHandler.mtext_pack2 = Label("Label", MenuButton("Pack2", pages[3], "p2"));
+        uiHandler.mtext_pack3 = Label("Label", MenuButton("Pack3", pages[3], "p3"));
+        uiHandler.mtext_pack4 = Label("Label", MenuButton("Pack4", pages[3], "p4"));
+        uiHandler.mtext_pack5 = Label("Label", MenuButton("Pack5", pages[3], "p5"));
         var coinCount = Label("Coins", pages[3]);
         coinCount.gameObject.AddComponent<UpdateCoinCount>()._CoinText = coinCount;
-        uiHandler.mg_fbLikeCoin = new[] { Button("FbLike", pages[4]), Button("FbLikeCoin", pages[4]) };
+        MenuButton("WatchVideo", pages[4], "watchvideo");
+        uiHandler.mg_fbLikeCoin = new[] { Button("FbLike", pages[4], "MyAdsManager.Call_FBLike"), Button("FbLikeCoin", pages[4]) };
         uiHandler.mg_InstaFollowCoin = new[] { Button("InstaFollow", pages[4]), Button("InstaFollowCoin", pages[4]) };
         uiHandler.mg_youtubeSubCoin = new[] { Button("YoutubeSubscribe", pages[4]), Button("YoutubeSubscribeCoin", pages[4]) };
         uiHandler.mg_twtFollowCoin = new[] { Button("TwitterFollow", pages[4]), Button("TwitterFollowCoin", pages[4]) };
@@ -144,11 +157,24 @@ public static partial class Scenes
         uiHandler.mtext_discount = Label("Message", uiHandler.Go_DiscountPage);
         uiHandler.mtext_actualPrice = Label("ActualPrice", uiHandler.Go_DiscountPage);
         uiHandler.mtext_discountPrice = Label("DiscountPrice", uiHandler.Go_DiscountPage);
+        MenuButton("Yes", uiHandler.Go_DiscountPage, "yesdiscount");
+        MenuButton("No", uiHandler.Go_DiscountPage, "nodiscount");
         uiHandler.Go_WelcomePopUp = Obj("WelcomePopUp", ui, false);
         uiHandler.Go_WelcomePopUp.AddComponent<InGamePopUpAnimation>();
         var welcomeEffect = uiHandler.Go_WelcomePopUp.AddComponent<MenuPopupAnimationEffect>();
         welcomeEffect.go_BGpanel = Obj("Background", uiHandler.Go_WelcomePopUp);
         welcomeEffect.PouUpobjects = new[] { Label("Welcome", uiHandler.Go_WelcomePopUp, "Welcome to the ring!").gameObject };
+        MenuButton("Ok", uiHandler.Go_WelcomePopUp, "welcome");
+
+        // Mode, career, credits and rating pages.
+        MenuButton("QuickButton", pages[5], "quick");
+        MenuButton("CareerButton", pages[5], "carrer");
+        MenuButton("LevelsButton", pages[7], "ls");
+        MenuButton("HomeButton", pages[7], "home");
+        MenuButton("RateNowButton", pages[11], "ratenow");
+        MenuButton("LaterButton", pages[11], "notrated");
+        MenuButton("RatedButton", pages[12], "rated");
+        MenuButton("NotRatedButton", pages[12], "notrated");
 
         WrestlerPages(ui, uiHandler, pages);
     }
@@ -190,10 +216,10 @@ public static partial class Scenes
         var buy = ui.AddComponent<CharacterBuyHandler>();
         var quick = pages[6];
         buy.mg_BuyWatchBtn = Obj("BuyWatch", quick);
-        buy.mg_playBtn = Button("PlayButton", quick);
-        buy.mg_buyCharacterBtn = Button("BuyButton", buy.mg_BuyWatchBtn);
-        buy.mg_fbShareBtn = Button("ShareButton", buy.mg_BuyWatchBtn);
-        buy.mg_watchVideo = Button("VideoButton", buy.mg_BuyWatchBtn);
+        buy.mg_playBtn = MenuButton("PlayButton", quick, "upgrade");
+        buy.mg_buyCharacterBtn = Button("BuyButton", buy.mg_BuyWatchBtn, "CharSelectionHandler.onButtonClick", "buy_wrestler");
+        buy.mg_fbShareBtn = Button("ShareButton", buy.mg_BuyWatchBtn, "CharacterBuyHandler.UnlockShare");
+        buy.mg_watchVideo = Button("VideoButton", buy.mg_BuyWatchBtn, "CharSelectionHandler.onButtonClick", "video_wrestler");
         buy.mtext_charPrice = Label("Price", buy.mg_buyCharacterBtn);
         buy.mtext_videoCount = Label("VideosNeeded", buy.mg_watchVideo);
         buy.mi_arrayPriceOfWrestler = new[] { 0, 0, 0, 1500, 2500, 3500, 5000, 6500, 8000, 10000 };
@@ -201,17 +227,18 @@ public static partial class Scenes
 
         var quickChoice = Selection("QuickSelection", pages[6], playerSpawn, aiSpawn, buy);
         quickChoice.mtOpponentName = Label("OpponentName", pages[6]);
-        quickChoice.AI_PrevBtn = Button("OpponentPrev", pages[6]);
-        quickChoice.AI_NxtBtn = Button("OpponentNext", pages[6]);
+        quickChoice.AI_PrevBtn = Button("OpponentPrev", pages[6], "CharSelectionHandler.AI_SelectionPrev");
+        quickChoice.AI_NxtBtn = Button("OpponentNext", pages[6], "CharSelectionHandler.AI_SelectionNext");
         quickChoice.Selection_Buttons = new List<GameObject> { quickChoice.AI_PrevBtn, quickChoice.AI_NxtBtn, quickChoice.Player_PrevBtn, quickChoice.Player_NxtBtn };
         quickChoice.script_aiDetailsAnimation = DetailsPanel("OpponentDetails", pages[6], eSide.Right);
 
         // The career choice shows no opponent picker, so its AI buttons stay empty.
         var careerChoice = Selection("CareerSelection", pages[9], careerSpawn, aiSpawn, buy);
-        careerChoice.Selection_Buttons = new List<GameObject> { Button("BackButton", pages[9]), careerChoice.Player_PrevBtn, careerChoice.Player_NxtBtn };
+        careerChoice.Selection_Buttons = new List<GameObject> { pages[9].transform.Cast<Transform>().First(t => t.name == "BackButton").gameObject, careerChoice.Player_PrevBtn, careerChoice.Player_NxtBtn };
+        MenuButton("ConfirmButton", pages[9], "upgrade");
 
         var levels = pages[8].AddComponent<LevelSelectionHandler>();
-        levels.mbtn_levels = Enumerable.Range(1, 15).Select(i => Button("Level" + i, pages[8]).GetComponent<Button>()).ToArray();
+        levels.mbtn_levels = Enumerable.Range(1, 15).Select(i => Button("Level" + i, pages[8], "LevelSelectionHandler.OnLevelButtonClick", i.ToString()).GetComponent<Button>()).ToArray();
     }
 
     /// <summary>A wrestler choice on its page: the player's side, as both the quick and the career choice have it.</summary>
@@ -223,8 +250,8 @@ public static partial class Scenes
         selection.Player_Details = WrestlerNames.Select(n => new CharSelectionHandler.PlayerDetails { Name = n }).ToArray();
         selection.Opponent_Details = WrestlerNames.Select(n => new CharSelectionHandler.OpponentDetails { Name = n }).ToArray();
         selection.mtPlayerName = Label("PlayerName", page);
-        selection.Player_PrevBtn = Button("PlayerPrev", page);
-        selection.Player_NxtBtn = Button("PlayerNext", page);
+        selection.Player_PrevBtn = Button("PlayerPrev", page, "CharSelectionHandler.PlayerSelectionPrev");
+        selection.Player_NxtBtn = Button("PlayerNext", page, "CharSelectionHandler.PlayerSelectionNext");
         selection.script_characterBuyHandler = buy;
         selection.script_playerDetailsAnimation = DetailsPanel("PlayerDetails", page, eSide.Left);
         return selection;

@@ -91,7 +91,7 @@ public class CharSelectionHandler : MonoBehaviour
     /// Fighters are grouped in threes by index: 0,3,6 get move 1, 1,4,7 move 2, 2,5,8 move 3, and 9
     /// gets move 1. Any other index leaves the previous value unchanged.
     /// </summary>
-    void SetSpecialMove_Val_Player()
+    public static void SetSpecialMove_Val_Player()
     {
         switch (StaticVariables.sv_iselectedWrestler)
         {
@@ -166,6 +166,8 @@ public class CharSelectionHandler : MonoBehaviour
 
     void OnEnable()
     {
+        // The quick and career choices each have a handler; the shown one is the instance.
+        Instance = this;
         if (PlayerPrefs.GetString(StaticVariables.Gamemodestring) == "quick")
         {
             // These lists are shared by reference with CharectorGeneration, so they must be filled

@@ -22,8 +22,8 @@ public class CharectorGeneration : MonoBehaviour
     {
         Instance = this;
 
-        // Spawns one fighter every 0.2 seconds instead of all at once; anything reading PlayerChar
-        // earlier still sees the prefabs.
+        // Spawns one fighter of each side every 0.2 seconds instead of all at once; anything
+        // reading PlayerChar or OpponentChar earlier still sees the prefabs.
         InvokeRepeating("playerspawn", 0.0f, 0.2f);
         InvokeRepeating("opponentspawn", 0.0f, 0.2f);
     }

@@ -91,6 +91,8 @@ public class GameManager : MonoBehaviour {
 		lowStaminaAnimator = mtext_staminaLowIndicator.gameObject.GetComponent<Animator> ();
 		lowStaminaAnimator.enabled = false;
 		OpponentAnimator = GameObject.FindGameObjectWithTag ("Opponent").gameObject.GetComponent<Animator> ();
+		// The tutorial places its wrestlers in the scene, so its opponent is the tagged one.
+		_aiObj = OpponentAnimator.gameObject;
 		script_animCalls = GameObject.FindGameObjectWithTag ("Opponent").gameObject.GetComponent<AnimationCalls> ();
 		script_playerController = GameObject.FindGameObjectWithTag ("Player").gameObject.GetComponent<PlayerController> ();
 		DeactivateCounterBtn ();
@@ -314,6 +316,10 @@ public class GameManager : MonoBehaviour {
 				}
 				if (_itapAttempts <= 0) {
 					DeactivatePinChallenge ();
+					if ( _pinTimerCoroutine != null ) {
+						StopCoroutine ( _pinTimerCoroutine );
+						_pinTimerCoroutine = null;
+					}
 					
 					if (StaticVariables.playerActionState == eCharacterActionState.Pinned) {
 						StartCoroutine(ResultOfPinDelay ( 0, true ));
@@ -323,7 +329,7 @@ public class GameManager : MonoBehaviour {
 						// Tutorial step 8 is advanced to 9 by the first pin won on the opponent.
 						if (PlayerPrefs.GetInt (StaticVariables.sv_iprefTutorialDone) == 8) {
 							PlayerPrefs.SetInt (StaticVariables.sv_iprefTutorialDone, 9);
-							TutorialManager.instance.ShowTutorial (PlayerPrefs.GetInt (StaticVariables.sv_iprefTutorialDone));
+							TutorialManager.Instance.ShowTutorial (PlayerPrefs.GetInt (StaticVariables.sv_iprefTutorialDone));
 						}
 					}
 				} else {
@@ -569,6 +575,9 @@ public class GameManager : MonoBehaviour {
 			_playerObj = Instantiate(pref_playerCharacters[StaticVariables.sv_iselectedWrestler], pref_playerCharacters[StaticVariables.sv_iselectedWrestler].transform.position, Quaternion.identity) as GameObject;
 		} else {
 			_playerObj = Instantiate(pref_playerCharacters[PlayerPrefs.GetInt(StaticVariables.Carrer_Player)], pref_playerCharacters[PlayerPrefs.GetInt(StaticVariables.Carrer_Player)].transform.position, Quaternion.identity) as GameObject;
+			// The special's animation and the pin spot read the spawned wrestler's index and special.
+			StaticVariables.sv_iselectedWrestler = PlayerPrefs.GetInt(StaticVariables.Carrer_Player);
+			CharSelectionHandler.SetSpecialMove_Val_Player();
 		}
 
 	}

@@ -28,8 +28,7 @@ public class InAppButtonChecksForRemoval : MonoBehaviour
 
         SetButtons(mg_unlockAllLevelsBtns, !_levelsOwned);
         SetButtons(mg_unlockAllWrestlersBtns, !_wrestlersOwned);
-        // The discount offer is the unlock-all pack, so buying it also removes these.
-        SetButtons(mg_unlockAllBtns, !(_levelsOwned && _wrestlersOwned) && !PlayerPrefs.HasKey(MyAdsManager.IsDiscPurhcased));
+        SetButtons(mg_unlockAllBtns, !(_levelsOwned && _wrestlersOwned));
     }
 
     void SetButtons(GameObject[] _buttons, bool _show)

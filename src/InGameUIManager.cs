@@ -28,7 +28,6 @@ public class InGameUIManager : MonoBehaviour
     void Start()
     {
         StaticVariables.sv_bwatchVideoCall = false;
-        Time.timeScale = 1;
         if (MyAdsManager.myScript)
         {
             MyAdsManager.myScript.IngameAd(CurrentLevel());
@@ -40,17 +39,12 @@ public class InGameUIManager : MonoBehaviour
         return PlayerPrefs.GetInt(StaticVariables.sv_iprefCurrentLevel);
     }
 
-    bool IsCareer()
-    {
-        return PlayerPrefs.GetString(StaticVariables.Gamemodestring) == "carrer";
-    }
-
     public void ShowLevelCompletePage()
     {
         mg_levelCompletePage.SetActive(true);
         StartCoroutine(script_levelWinAnimation.OnEntryAnimation(0.5f));
         // A career win opens the next level.
-        if (IsCareer() && CurrentLevel() >= PlayerPrefs.GetInt(StaticVariables.sv_iprefLevelUnlocked))
+        if (PlayerPrefs.GetString(StaticVariables.Gamemodestring) == "carrer" && CurrentLevel() >= PlayerPrefs.GetInt(StaticVariables.sv_iprefLevelUnlocked))
         {
             PlayerPrefs.SetInt(StaticVariables.sv_iprefLevelUnlocked, Mathf.Min(CurrentLevel() + 1, 15));
         }
@@ -110,13 +104,6 @@ public class InGameUIManager : MonoBehaviour
         }
     }
 
-    void LoadThroughLoading(string _scene)
-    {
-        Time.timeScale = 1;
-        StaticVariables._SceneToLoad = _scene;
-        SceneManager.LoadScene("Loading");
-    }
-
     public void OnButtonClick(string _btnName)
     {
         switch (_btnName.ToLower())
@@ -138,7 +125,9 @@ public class InGameUIManager : MonoBehaviour
                 }
                 break;
             case "home":
-                LoadThroughLoading("Menu");
+                Time.timeScale = 1;
+                StaticVariables._SceneToLoad = "Menu";
+                SceneManager.LoadScene("Loading");
                 break;
             case "retry":
                 // The menu's level button then starts the same match again.
@@ -146,16 +135,8 @@ public class InGameUIManager : MonoBehaviour
                 Time.timeScale = 1;
                 GameManager.instance.RetryGame();
                 break;
-            case "next":
-                if (IsCareer() && CurrentLevel() < 15)
-                {
-                    PlayerPrefs.SetInt(StaticVariables.sv_iprefCurrentLevel, CurrentLevel() + 1);
-                    LoadThroughLoading("INGame");
-                }
-                break;
             case "2x":
-                // The button hides once the double reward is paid.
-                if (MyAdsManager.myScript && script_levelWinAnimation.obj_2XReward.activeInHierarchy)
+                if (MyAdsManager.myScript)
                 {
                     MyAdsManager.myScript.Call_RewardVideo(RewardType.DoubleReward);
                 }

@@ -12,24 +12,15 @@ public class LevelSelectionHandler : MonoBehaviour
 
     void OnEnable()
     {
-        int _unlocked = UnlockedLevels();
+        int _unlocked = Mathf.Max(1, PlayerPrefs.GetInt(StaticVariables.sv_iprefLevelUnlocked));
         for (int i = 0; i < mbtn_levels.Length; i++)
         {
             mbtn_levels[i].interactable = i < _unlocked;
         }
     }
 
-    int UnlockedLevels()
-    {
-        return Mathf.Max(1, PlayerPrefs.GetInt(StaticVariables.sv_iprefLevelUnlocked));
-    }
-
     public void OnLevelButtonClick(int _level)
     {
-        if (_level < 1 || _level > UnlockedLevels())
-        {
-            return;
-        }
         PlayerPrefs.SetInt(StaticVariables.sv_iprefCurrentLevel, _level);
         StaticVariables._SceneToLoad = "INGame";
         SceneManager.LoadScene("Loading");

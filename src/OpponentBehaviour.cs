@@ -23,11 +23,8 @@ public class OpponentBehaviour : MonoBehaviour
         script_animController = GetComponent<AnimationController>();
         script_animCalls = GetComponent<AnimationCalls>();
         script_opponentController = GetComponent<OpponentController>();
-        // In the tutorial the opponent attacks only when the tutorial says so.
-        if (PlayerPrefs.GetInt(StaticVariables.sv_iprefTutorialDone) > 12)
-        {
-            StartAttackCoroutine();
-        }
+        // A first tutorial holds the attacks by its Tutorial state (CanAttack); a resumed one fights.
+        StartAttackCoroutine();
     }
 
     void Update()
@@ -123,7 +120,6 @@ public class OpponentBehaviour : MonoBehaviour
 
     public void Grapple()
     {
-        StopAiAttacks();
         // The tutorial's counter lesson is read before the grapple goes on.
         if (PlayerPrefs.GetInt(StaticVariables.sv_iprefTutorialDone) == 5)
         {
@@ -146,10 +142,13 @@ public class OpponentBehaviour : MonoBehaviour
         {
             TutorialManager.Instance.ShowTutorial(7);
         }
+        // A pending get-up's DelayInAIAttack would set the pinned player back to Idle.
+        script_animCalls.CancelInvoke("DelayInAIAttack");
         script_animController.PinAnimation();
         GameManager.instance.CallBackRef(PinChallengeResult);
         if (StaticVariables.playerActionState == eCharacterActionState.KnockOut || StaticVariables.sv_bisPlayerKnockedOut)
         {
+            GameManager.instance.mi_pinCount = 0;
             StartCoroutine(GameManager.instance.CountDownToWin(1f));
         }
         else
@@ -169,6 +168,7 @@ public class OpponentBehaviour : MonoBehaviour
         CameraHandler.Instance.ChangeCameraToDefault();
         if (_isSuccess)
         {
+            StartCoroutine(GameManager.instance.RemovePinCountDelay(1f));
             script_animController.PinEventFail();
         }
         else

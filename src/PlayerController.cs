@@ -109,7 +109,7 @@ public class PlayerController : MonoBehaviour
                 Attack(mf_kickStamina, ScreenTouchRegion.KickRegion);
                 break;
             case "grapple":
-                if (!IsFree() || !GameManager.instance.mImg_btnGrapple.gameObject.activeInHierarchy || !GameManager.instance.mImg_btnGrapple.enabled)
+                if (!IsFree())
                 {
                     return;
                 }
@@ -122,39 +122,27 @@ public class PlayerController : MonoBehaviour
                 script_animController.Grapple();
                 break;
             case "counter":
-                if (GameManager.instance.mImg_Counter.gameObject.activeInHierarchy)
-                {
-                    GameManager.instance.DeactivateCounterBtn();
-                    script_animController.Counter();
-                    CounterTickerHandler.instance.StopCounter();
-                }
+                GameManager.instance.DeactivateCounterBtn();
+                script_animController.Counter();
+                CounterTickerHandler.instance.StopCounter();
                 break;
             case "pin":
-                if (GameManager.instance.m_gBtnPin.activeInHierarchy)
-                {
-                    PinOpponent();
-                }
+                PinOpponent();
                 break;
             case "cornerjump":
-                if (GameManager.instance.mImg_btnCornerJump.gameObject.activeInHierarchy)
-                {
-                    GameManager.instance.DeactivateJumpButton();
-                    script_animController.CornerJumpExecute();
-                }
+                GameManager.instance.DeactivateJumpButton();
+                script_animController.CornerJumpExecute();
                 break;
             case "tap":
-                if (GameManager.instance.m_gPinBarPanel.activeInHierarchy)
+                // The pinned side's callback takes the result: the opponent's when the player is
+                // pinned, this one when the player pins.
+                if (StaticVariables.playerActionState == eCharacterActionState.Pinned)
                 {
-                    // The pinned side's callback takes the result: the opponent's when the player
-                    // is pinned, this one when the player pins.
-                    if (StaticVariables.playerActionState == eCharacterActionState.Pinned)
-                    {
-                        GameManager.instance.InputStopPin(script_opponentBehaviour.PinChallengeResult);
-                    }
-                    else
-                    {
-                        GameManager.instance.InputStopPin(PinChallengeResult);
-                    }
+                    GameManager.instance.InputStopPin(script_opponentBehaviour.PinChallengeResult);
+                }
+                else
+                {
+                    GameManager.instance.InputStopPin(PinChallengeResult);
                 }
                 break;
         }
@@ -197,6 +185,8 @@ public class PlayerController : MonoBehaviour
             TutorialManager.Instance.ShowTutorial(10);
         }
         mb_isPinning = true;
+        // A pending get-up's DelayInAIAttack would set the pinned opponent back to Idle.
+        script_animCalls.CancelInvoke("DelayInAIAttack");
         GameManager.instance.DeactivatePinButton();
         GameManager.instance.DeactivateJumpButton();
         script_opponentBehaviour.StopAiAttacks();
@@ -204,6 +194,7 @@ public class PlayerController : MonoBehaviour
         GameManager.instance.CallBackRef(PinChallengeResult);
         if (StaticVariables.opponentActionState == eCharacterActionState.KnockOut || StaticVariables.sv_bisAiKnockedOut)
         {
+            GameManager.instance.mi_pinCount = 0;
             StartCoroutine(GameManager.instance.CountDownToWin(1f));
         }
         else
@@ -214,20 +205,21 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Result of the player's pin. Before the tutorial's last lesson a won pin is kicked out, as is
-    /// every lost one.
+    /// Result of the player's pin. The tutorial's scripted pin of stage 8 (stage 9 by now) is kicked
+    /// out even when won, as is every lost one.
     /// </summary>
     public void PinChallengeResult(bool _isSuccess)
     {
         mb_isPinning = false;
         mb_jumpOffered = false;
         CameraHandler.Instance.ChangeCameraToDefault();
-        if (_isSuccess && PlayerPrefs.GetInt(StaticVariables.sv_iprefTutorialDone) >= 10)
+        if (_isSuccess && PlayerPrefs.GetInt(StaticVariables.sv_iprefTutorialDone) != 9)
         {
             script_animController.PinEventSuccess();
         }
         else
         {
+            StartCoroutine(GameManager.instance.RemovePinCountDelay(1f));
             script_animController.PinEventFail();
         }
     }

@@ -40,7 +40,7 @@ public class SoundsHandler : MonoBehaviour
     {
         if (_source == eEffectSoundSource.PinCount)
         {
-            maudio_effectSource.PlayOneShot(mclip_pinCounts[Mathf.Clamp(_index - 1, 0, mclip_pinCounts.Length - 1)]);
+            maudio_effectSource.PlayOneShot(mclip_pinCounts[_index - 1]);
         }
         else
         {

@@ -26,10 +26,6 @@ public class TXtController : MonoBehaviour
 
     public void SpecialMoveTextDisplay(int _actionState)
     {
-        if (_actionState < 0 || _actionState >= array_moveNames.Length)
-        {
-            return;
-        }
         mtext_moveName.text = array_moveNames[_actionState];
         mtext_moveName.gameObject.SetActive(true);
         if (_hideCall != null)

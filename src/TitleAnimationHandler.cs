@@ -159,9 +159,13 @@ public class TitleAnimationHandler : MonoBehaviour
 
 	public IEnumerator CallInTitle ( float _delay)
 	{
-		// Set before the delay so the first shake uses 0.5 and plays the wre particles.
+		// Set before the delay so the first shake uses 0.5 and plays the wre particles. A
+		// ResetOutTitle during the delay (a page opened) cancels the intro.
 		_count = 1;
 		yield return new WaitForSeconds ( _delay );
-		Call_S_Title ();
+		if ( _count == 1 )
+		{
+			Call_S_Title ();
+		}
 	}
 }

@@ -304,6 +304,8 @@ public class UIHandler : MonoBehaviour
             case "ls":
                 if (StaticVariables.sv_bretryGame)
                 {
+                    // The retry is served once.
+                    StaticVariables.sv_bretryGame = false;
                     StaticVariables._SceneToLoad = "INGame";
                     SceneManager.LoadScene("Loading");
                 }

@@ -44,6 +44,8 @@ public class WrestlerCareerDetails : MonoBehaviour
 	// As these wrestlers will be loaded in next scene, instantiate them here and store in list
 	public IEnumerator CareerSelectedPlayer (float _delay , bool _isShow)
     {
+        // The labels follow the stored career wrestler, also when the choice page was skipped.
+        ChangePlayer(PlayerPrefs.GetInt(StaticVariables.Carrer_Player));
         yield return new WaitForSeconds(_delay);
         // setting the characters in the list, so that find them easily when needed in the menu state
         if ( Player.Count <= 0)

@@ -8,10 +8,10 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, PaymentDeclined, Unknown }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { PaymentDeclined }
+    public enum InitializationFailureReason { }
 
     public interface IStoreListener
     {

@@ -146,11 +146,5 @@ public class FacebookHandler : Service<FacebookHandler>
 
 public static class FirebaseAnalyticsHandler
 {
-    public static readonly List<string> TrackedEvents = new List<string>();
-
-    public static void TrackEvent(string name, string value)
-    {
-        TrackedEvents.Add(name + ":" + value);
-        Debug.Log("[analytics] " + name + " " + value);
-    }
+    public static void TrackEvent(string name, string value) => Debug.Log("[analytics] " + name + " " + value);
 }

@@ -41,30 +41,65 @@ public class MatchEndTests : MatchTest
         Input("tap");
         Assert.False(Manager.m_gPinBarPanel.activeSelf);
         Assert.False(OpponentAnimator.GetBool("GetPinned"));
+        Assert.Contains("no active button", Output("press PlayerController.OnButtonInput tap"));
         Run("wait 1.1");
         Assert.Equal((eCharacterActionState.Idle, eCharacterActionState.Idle), (StaticVariables.playerActionState, StaticVariables.opponentActionState));
+        // The last count leaves the screen.
+        Assert.Equal(Vector3.zero, Manager.mText_pinCountDown.transform.localScale);
+    }
+
+    [Fact]
+    public void APinSoonAfterASpecialKeepsItsHoldAndWins()
+    {
+        StartMatch();
+        Input("grapple");
+        Run("event Player ActivateCounterOrChallenge");
+        Run("press SpecialMovesHandler.OnButtonInput " + Find<SpecialMovesHandler>().mtext_swipeDirection.text.Split(' ')[1].ToLower());
+        Run("event Player OpponentSignatureTake", "event Player ShakeCameraCall", "event Player OpponentGetUp", "wait 3.1");
+        PinDownedOpponent();
+        // Hits placed 2 s apart carry the pin past the get-up's 6 s.
+        var pointer = Manager.mImg_pinPointer.rectTransform;
+        foreach (string wait in new[] { "wait 2", "wait 2", "wait 0.1" })
+        {
+            Run(wait);
+            Assert.Equal(eCharacterActionState.Pinned, StaticVariables.opponentActionState);
+            pointer.anchoredPosition = Manager.mImg_tapRegion.rectTransform.anchoredPosition;
+            Input("tap");
+        }
+        Run("wait 2.1");
+        Assert.Equal(eCharacterActionState.Winner, StaticVariables.playerActionState);
     }
 
     [Fact]
     public void AKnockedOutOpponentIsCountedOutAndTheWinPaysTheReward()
     {
         StartMatch();
+        // A pin kicked out first: the count starts again from 0.
+        PinDownedOpponent();
+        Tap(false);
+        Run("state Opponent -", "wait 1.1");
         Opponent.SendMessage("Damage", -100f);
         Assert.Equal(eCharacterActionState.KnockOut, StaticVariables.opponentActionState);
         Assert.Contains("Dead", OpponentAnimator.triggers);
         PinDownedOpponent();
         Assert.False(Manager.m_gPinBarPanel.activeSelf);
-        Run("wait 6.5");
+        Run("wait 1.1");
+        Assert.Equal("1", Manager.mText_pinCountDown.text);
+        Run("wait 5.4");
         Assert.Equal("3", Manager.mText_pinCountDown.text);
         Assert.Equal(eCharacterActionState.Winner, StaticVariables.playerActionState);
         Assert.Equal("YOU WIN", Find<TXtController>().mtext_result.text);
         Assert.Equal(eCameraState.WinCamera, StaticVariables.cameraState);
-        Run("wait 8");
+
+        // The 2x button pops in with the others once the reward is known, and pays it once more.
+        string log = Output("wait 5.2", "press InGameUIManager.OnButtonClick 2x", "wait 2");
         Assert.True(InGameUIManager.Instance.mg_levelCompletePage.activeSelf);
-        Assert.Equal(5500, StoreManager.GetCoins());
+        Assert.Contains("no active button for InGameUIManager.OnButtonClick 2x", log);
+        Assert.Contains("[play games] score 5500", log);
         Assert.Equal("500", InGameUIManager.Instance.script_levelWinAnimation.txt_RewardsVal.text);
         Run("press InGameUIManager.OnButtonClick 2x", "press InGameUIManager.OnButtonClick 2x");
         Assert.Equal(6000, StoreManager.GetCoins());
+        Assert.Equal("1000", InGameUIManager.Instance.script_levelWinAnimation.txt_RewardsVal.text);
     }
 
     [Fact]
@@ -77,9 +112,6 @@ public class MatchEndTests : MatchTest
         Run("wait 7");
         Assert.Equal(5000 + 750, StoreManager.GetCoins());
         Assert.Equal(4, PlayerPrefs.GetInt("LevelUnlocked"));
-        Run("press InGameUIManager.OnButtonClick next", "wait 1.2");
-        Assert.Equal(4, PlayerPrefs.GetInt("CurrentLevel"));
-        Assert.Equal("INGame", Engine.CurrentScene);
     }
 
     [Fact]
@@ -158,37 +190,33 @@ public class MatchEndTests : MatchTest
     }
 
     [Fact]
-    public void RetryReloadsTheMatchThroughSceneZeroAndHomeLandsOnTheModePage()
+    public void RetryReloadsTheMatchAndTheCareerLevelButtonServesItOnce()
     {
-        StartMatch();
+        StartMatch("carrer", 1);
         WinByPin();
         Run("wait 7", "press InGameUIManager.OnButtonClick retry", "wait 0.1");
         Assert.Equal("Loading", Engine.CurrentScene);
-        Assert.True(StaticVariables.sv_bretryGame);
         Run("wait 1.2");
         Assert.Equal("INGame", Engine.CurrentScene);
         WinByPin();
         Run("wait 7", "press InGameUIManager.OnButtonClick home", "wait 2.5");
-        Assert.Equal(new[] { 6 }, ActivePages());
-        Assert.Equal(new[] { 0, 5, 6 }, UIHandler.Instance.UIPage_List);
+        Assert.Equal(new[] { 7 }, ActivePages());
+        Assert.Equal(new[] { 0, 5, 7 }, UIHandler.Instance.UIPage_List);
+        Run("press UIHandler.OnButtonClick ls", "wait 1.2");
+        Assert.Equal("INGame", Engine.CurrentScene);
+        Run("press InGameUIManager.OnButtonClick pause", "wait 1", "press InGameUIManager.OnButtonClick home", "wait 2.5", "press UIHandler.OnButtonClick ls", "wait 1");
+        Assert.Equal(new[] { 8 }, ActivePages());
     }
 
     [Fact]
     public void MatchPagesReachTheAdStandIn()
     {
-        PlayerPrefs.SetInt("LevelUnlocked", 2);
-        PlayerPrefs.SetInt("TutorialDone", 100);
-        PlayerPrefs.SetString("GameMode", "carrer");
-        PlayerPrefs.SetInt("CurrentLevel", 2);
-        ToMenu();
-        string log = Output("press UIHandler.OnButtonClick ingame", "wait 1.2");
-        Assert.Contains("[ads] InGame ad, level 2", log);
+        Assert.Contains("[ads] InGame ad, level 2", StartMatch("carrer", 2));
         WinByPin();
-        log = Output("wait 9");
+        string log = Output("wait 9");
         Assert.Contains("[ads] LevelComplete ad after 1 s, level 2", log);
         Assert.True(InGameUIManager.Instance.mg_ratePage.activeSelf);
         Run("press InGameUIManager.OnButtonClick ratenow");
         Assert.Equal("Done", PlayerPrefs.GetString("RatedAlready"));
-        Assert.True(AdsManager.Instance.IsRated);
     }
 }

@@ -10,28 +10,32 @@ public abstract class MatchTest : GameTest
     protected static Animator PlayerAnimator => Player.GetComponent<Animator>();
     protected static Animator OpponentAnimator => Opponent.GetComponent<Animator>();
 
-    protected void StartMatch(string mode = "quick", int level = 1)
+    /// <summary>Through the menu's pages: the quick page's Play, or the career page's level button.</summary>
+    protected string StartMatch(string mode = "quick", int level = 1)
     {
         PlayerPrefs.SetInt("TutorialDone", 100);
-        PlayerPrefs.SetString("GameMode", mode);
-        PlayerPrefs.SetInt("CurrentLevel", level);
         if (Engine.CurrentScene != "Loading") Relaunch();
         ToMenu();
-        Run("press UIHandler.OnButtonClick ingame", "wait 1.2");
+        if (mode == "quick")
+            return Output("press UIHandler.OnButtonClick play", "wait 1", "press UIHandler.OnButtonClick quick", "wait 1", "press UIHandler.OnButtonClick upgrade", "wait 1.2");
+        PlayerPrefs.SetString("CareerPlayer", "Playerselected");
+        PlayerPrefs.SetInt("LevelUnlocked", System.Math.Max(level, PlayerPrefs.GetInt("LevelUnlocked")));
+        return Output("press UIHandler.OnButtonClick play", "wait 1", "press UIHandler.OnButtonClick carrer", "wait 1", "press UIHandler.OnButtonClick ls", "wait 1", "press LevelSelectionHandler.OnLevelButtonClick " + level, "wait 1.2");
     }
 
     protected void Input(string button) => Run("press PlayerController.OnButtonInput " + button);
+
+    /// <summary>Runs frames until the condition holds, at most 10 s.</summary>
+    protected static void WaitUntil(System.Func<bool> condition)
+    {
+        for (int i = 0; i < 300 && !condition(); i++) Engine.Step(Host.FrameTime);
+    }
 
     /// <summary>Waits for the pin pointer to be inside (or outside) the green region, then taps.</summary>
     protected void Tap(bool inRegion = true)
     {
         RectTransform region = Manager.mImg_tapRegion.rectTransform, pointer = Manager.mImg_pinPointer.rectTransform;
-        for (int i = 0; i < 200; i++)
-        {
-            float x = pointer.anchoredPosition.x, half = region.sizeDelta.x / 2;
-            if ((x >= region.anchoredPosition.x - half && x <= region.anchoredPosition.x + half) == inRegion) break;
-            Engine.Step(Host.FrameTime);
-        }
+        WaitUntil(() => System.Math.Abs(pointer.anchoredPosition.x - region.anchoredPosition.x) <= region.sizeDelta.x / 2 == inRegion);
         Input("tap");
     }
 

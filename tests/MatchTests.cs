@@ -8,7 +8,7 @@ public class MatchTests : MatchTest
     public void QuickMatchSpawnsTheChosenWrestlerAndAnotherWithTheStoredStats()
     {
         PlayerPrefs.SetInt("CurrentPower", 40);
-        StaticVariables.sv_iselectedWrestler = 4;
+        PlayerPrefs.SetString("UnlockedWrestlers", "1111100000");
         StartMatch();
         Assert.Equal("Player Storm(Clone)", Player.name);
         Assert.NotEqual(4, StaticVariables.sv_iselectedAIWrestler);
@@ -68,8 +68,6 @@ public class MatchTests : MatchTest
             {
                 Engine.Step(Host.FrameTime);
                 if (StaticVariables.opponentActionState != eCharacterActionState.Idle) count++;
-                // A grapple holds the attacks until its special is over.
-                if (StaticVariables.opponentActionState == eCharacterActionState.Grapple) ai.StartAttackCoroutine();
                 StaticVariables.opponentActionState = StaticVariables.playerActionState = eCharacterActionState.Idle;
             }
             return count;
@@ -200,8 +198,8 @@ public class MatchTests : MatchTest
         StartMatch();
         var ai = Opponent.GetComponent<OpponentBehaviour>();
         ai.Grapple();
-        Run("event Opponent ActivateCounterOrChallenge", "wait 2.1");
-        Assert.True(Manager.mImg_Counter.gameObject.activeSelf);
+        Run("event Opponent ActivateCounterOrChallenge");
+        WaitUntil(() => Manager.mImg_Counter.gameObject.activeSelf);
         var region = Manager.mrect_counterRegion.GetComponent<BoxCollider2D>().bounds;
         var at = Manager.mImg_Counter.transform.position;
         Assert.InRange(at.x, region.min.x, region.max.x);
@@ -209,8 +207,9 @@ public class MatchTests : MatchTest
         Assert.Equal(eCharacterActionState.Counter, StaticVariables.playerActionState);
         Assert.Contains("Counter", OpponentAnimator.triggers);
         Run("wait 2");
-        Assert.Equal(0, OpponentAnimator.GetInteger("ActionState") == -1 ? 0 : 1);
         Assert.NotEqual(eCharacterActionState.Signature, StaticVariables.opponentActionState);
+        // The counter's end: both back to idle, and the opponent attacks again.
+        Assert.Contains("AI ATTACK", Output("event Player Idle", "event Opponent Idle", "wait 15"));
 
         StaticVariables.playerActionState = eCharacterActionState.Idle;
         ai.Grapple();
@@ -245,11 +244,15 @@ public class MatchTests : MatchTest
     }
 
     [Fact]
-    public void KeyLPutsARandomArenaTexture()
+    public void ShowPrintsTheArenaTextureTheTrailsAndThePlaces()
     {
         StartMatch();
-        var arena = Find<BGTextureController>();
-        Run("key L");
-        Assert.Contains(arena.GetComponent<Renderer>().material.mainTexture, arena.BG_Textures);
+        Assert.Contains("  Arena [on]\n", Output("show"));
+        Input("punch");
+        string shown = Output("event Player PunchActivate", "key L", "show");
+        Assert.Matches("  Arena \\[on texture Ring(Night|Day|Cage)\\]\n", shown);
+        Assert.Matches("Player Titan\\(Clone\\) world \\(-1, 0, 0\\).*\n    RightHandTrail \\[on\\]\n    LeftFootTrail \\[off\\]", shown);
+        Assert.Contains("    Main Camera world (", shown);
+        Assert.Contains("    Blink alpha 0.00", shown);
     }
 }

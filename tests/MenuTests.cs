@@ -30,7 +30,7 @@ public class MenuTests : GameTest
         System.IO.File.WriteAllText(file, "i\tTotalCash\t777\ni\tFirstTime\t1\n");
         var input = System.Console.In;
         System.Console.SetIn(new System.IO.StringReader("wait 6\npress UIHandler.OnButtonClick sound\nquit\n"));
-        try { Output(); Program.Main(new[] { "--prefs", file }); }
+        try { Program.Main(new[] { "--prefs", file }); }
         finally { System.Console.SetIn(input); }
         string saved = System.IO.File.ReadAllText(file);
         System.IO.File.Delete(file);
@@ -51,12 +51,11 @@ public class MenuTests : GameTest
         Assert.Equal(new[] { 0 }, ActivePages());
         Assert.Equal(new[] { 0 }, UIHandler.Instance.UIPage_List);
 
-        // Each return to the title page replays the intro, which holds the buttons until it ends.
-        foreach (var (button, page) in new[] { ("store", 2), ("coins", 3), ("freecoins", 4), ("rate", 11), ("ratenow", 12), ("notrated", 0), ("home", 0) })
-        {
-            Run("wait 4", "press UIHandler.OnButtonClick " + button, "wait 1");
-            Assert.Equal(new[] { page }, ActivePages());
-        }
+
+        // A page opened before the title's intro replays cancels the intro; the menu keeps answering.
+        Run("press UIHandler.OnButtonClick store", "wait 3", "press UIHandler.OnButtonClick back", "wait 1");
+        Assert.Equal(new[] { 0 }, ActivePages());
+        Assert.Contains("no active button", Output("press UIHandler.OnButtonClick credits"));
     }
 
     [Fact]
@@ -98,16 +97,17 @@ public class MenuTests : GameTest
     [Fact]
     public void CoinLabelsFollowThePurse()
     {
+        PlayerPrefs.SetInt("TutorialDone", 100);
         ToMenu();
         Assert.Equal("5000", CoinsStatus.Instance.txt.text);
-        StoreManager.DeductCoins(1500);
+        Run("press UIHandler.OnButtonClick play", "wait 1", "press UIHandler.OnButtonClick quick", "wait 1");
+        Run("press CharSelectionHandler.PlayerSelectionNext", "press CharSelectionHandler.PlayerSelectionNext", "press CharSelectionHandler.onButtonClick buy_wrestler");
+        Run("press UIHandler.OnButtonClick back", "wait 1", "press UIHandler.OnButtonClick back", "wait 6");
         Assert.Equal("3500", CoinsStatus.Instance.txt.text);
+        Run("press UIHandler.OnButtonClick freecoins", "wait 1", "press UIHandler.OnButtonClick watchvideo", "press UIHandler.OnButtonClick back", "wait 6");
+        Assert.Equal("4000", CoinsStatus.Instance.txt.text);
         Run("press UIHandler.OnButtonClick coins", "wait 1");
-        var count = Find<UpdateCoinCount>();
-        Assert.Equal("3500", count._CoinText.text);
-        StoreManager.AddCoins(500, true);
-        Run("wait 0.1");
-        Assert.Equal("4000", count._CoinText.text);
+        Assert.Equal("4000", Find<UpdateCoinCount>()._CoinText.text);
     }
 
     [Fact]

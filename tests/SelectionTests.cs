@@ -11,7 +11,7 @@ public class SelectionTests : GameTest
     {
         PlayerPrefs.SetInt("TutorialDone", 100);
         ToMenu();
-        Run("press UIHandler.OnButtonClick play", "wait 4", "press UIHandler.OnButtonClick quick", "wait 1");
+        Run("press UIHandler.OnButtonClick play", "wait 1", "press UIHandler.OnButtonClick quick", "wait 1");
     }
 
     static string ShownWrestlers() => string.Join(",", Engine.SceneObjects().Where(g => g.name.EndsWith("(Clone)") && g.activeSelf).Select(g => g.name.Split(' ')[0]));
@@ -51,7 +51,7 @@ public class SelectionTests : GameTest
         Assert.Equal("Loading", Engine.CurrentScene);
 
         Relaunch();
-        Run("wait 6", "press UIHandler.OnButtonClick play", "wait 4", "press UIHandler.OnButtonClick quick", "wait 1");
+        Run("wait 6", "press UIHandler.OnButtonClick play", "wait 1", "press UIHandler.OnButtonClick quick", "wait 1");
         Run("press CharSelectionHandler.AI_SelectionNext", "press CharSelectionHandler.PlayerSelectionNext");
         Assert.Equal(1, Quick.Player_Index);
         Assert.Equal((false, false, true), (Buy.mg_watchVideo.activeSelf, Buy.mg_buyCharacterBtn.activeSelf, Buy.mg_fbShareBtn.activeSelf));
@@ -60,7 +60,7 @@ public class SelectionTests : GameTest
         Assert.Equal((true, false, false), (Buy.mg_watchVideo.activeSelf, Buy.mg_buyCharacterBtn.activeSelf, Buy.mg_fbShareBtn.activeSelf));
         Assert.Equal("3", Buy.mtext_videoCount.text);
         Assert.Equal(0, Buy.mg_playBtn.transform.localScale.x);
-        Run("press UIHandler.OnButtonClick upgrade", "wait 0.5");
+        Assert.Contains("no active button", Output("press UIHandler.OnButtonClick upgrade", "wait 0.5"));
         Assert.Equal("Menu", Engine.CurrentScene);
         Run("press CharSelectionHandler.PlayerSelectionNext");
         Assert.Equal(4, Quick.Player_Index);
@@ -94,9 +94,20 @@ public class SelectionTests : GameTest
         Assert.Equal('0', PlayerPrefs.GetString("UnlockedWrestlers")[2]);
         Run("press CharSelectionHandler.onButtonClick video_wrestler");
         Assert.Equal("1011000000", PlayerPrefs.GetString("UnlockedWrestlers"));
+    }
 
-        Run("press CharSelectionHandler.AI_SelectionNext", "press CharSelectionHandler.PlayerSelectionPrev", "press CharacterBuyHandler.UnlockShare");
-        Assert.Equal("1111000000", PlayerPrefs.GetString("UnlockedWrestlers"));
+    [Fact]
+    public void ShareUnlocksTheShownQuickWrestlerAfterTheCareerChoiceWasOpened()
+    {
+        PlayerPrefs.SetInt("TutorialDone", 100);
+        ToMenu();
+        Run("press UIHandler.OnButtonClick play", "wait 1", "press UIHandler.OnButtonClick quick", "wait 1", "press UIHandler.OnButtonClick back", "wait 1",
+            "press UIHandler.OnButtonClick carrer", "wait 1", "press UIHandler.OnButtonClick upgrade", "wait 1",
+            "press UIHandler.OnButtonClick home", "wait 6", "press UIHandler.OnButtonClick play", "wait 1", "press UIHandler.OnButtonClick quick", "wait 1",
+            "press CharSelectionHandler.AI_SelectionNext", "press CharSelectionHandler.PlayerSelectionNext");
+        Assert.Contains("[facebook] share", Output("press CharacterBuyHandler.UnlockShare", "wait 0.5"));
+        Assert.Equal("1100000000", PlayerPrefs.GetString("UnlockedWrestlers"));
+        Assert.Equal(1, Buy.mg_playBtn.transform.localScale.x);
     }
 
     [Fact]
@@ -119,7 +130,7 @@ public class SelectionTests : GameTest
     {
         PlayerPrefs.SetInt("TutorialDone", 100);
         ToMenu();
-        Run("press UIHandler.OnButtonClick play", "wait 4", "press UIHandler.OnButtonClick carrer", "wait 1");
+        Run("press UIHandler.OnButtonClick play", "wait 1", "press UIHandler.OnButtonClick carrer", "wait 1");
         Assert.Equal(new[] { 9 }, ActivePages());
         var choice = Page(9).GetComponentInChildren<CharSelectionHandler>();
         Assert.False(choice.Selection_Buttons[0].activeSelf);
@@ -133,9 +144,16 @@ public class SelectionTests : GameTest
         Assert.Equal(("Viper", "Spinebuster", "Earthquake Drop"), (career.mtext_playerName.text, career.mtext_signatureName.text, career.mtext_finisherName.text));
         Assert.Equal("Wrestler2", ShownWrestlers());
 
+        // Later visits skip the choice; after a restart and a quick pick the career wrestler's details and special stay.
         Relaunch();
-        Run("wait 6", "press UIHandler.OnButtonClick play", "wait 4", "press UIHandler.OnButtonClick carrer", "wait 1");
+        Run("wait 6", "press UIHandler.OnButtonClick play", "wait 1", "press UIHandler.OnButtonClick quick", "wait 1", "press CharSelectionHandler.PlayerSelectionNext",
+            "press CharSelectionHandler.PlayerSelectionNext", "press UIHandler.OnButtonClick back", "wait 1", "press UIHandler.OnButtonClick carrer", "wait 1");
         Assert.Equal(new[] { 7 }, ActivePages());
+        career = WrestlerCareerDetails.Instance;
+        Assert.Equal(("Viper", "Spinebuster", "Earthquake Drop"), (career.mtext_playerName.text, career.mtext_signatureName.text, career.mtext_finisherName.text));
+        Run("press UIHandler.OnButtonClick ls", "wait 1", "press LevelSelectionHandler.OnLevelButtonClick 1", "wait 1.2");
+        Assert.Equal("Player Viper(Clone)", GameObject.FindGameObjectWithTag("Player").name);
+        Assert.Equal((2, 3), (StaticVariables.sv_iselectedWrestler, StaticVariables.sv_iwrestlerSpecial));
     }
 
     [Fact]
@@ -145,7 +163,7 @@ public class SelectionTests : GameTest
         PlayerPrefs.SetString("CareerPlayer", "Playerselected");
         PlayerPrefs.SetInt("LevelUnlocked", 3);
         ToMenu();
-        Run("press UIHandler.OnButtonClick play", "wait 4", "press UIHandler.OnButtonClick carrer", "wait 1", "press UIHandler.OnButtonClick ls", "wait 1");
+        Run("press UIHandler.OnButtonClick play", "wait 1", "press UIHandler.OnButtonClick carrer", "wait 1", "press UIHandler.OnButtonClick ls", "wait 1");
         Assert.Equal(new[] { 8 }, ActivePages());
         var levels = Find<LevelSelectionHandler>();
         Assert.Equal(3, levels.mbtn_levels.Count(b => b.interactable));
@@ -158,10 +176,10 @@ public class SelectionTests : GameTest
         MyAdsManager.myScript.UnlockAll_Levels();
         Relaunch();
         StaticVariables.sv_bretryGame = true;
-        Run("wait 6", "press UIHandler.OnButtonClick play", "wait 4", "press UIHandler.OnButtonClick carrer", "wait 1", "press UIHandler.OnButtonClick ls", "wait 2");
+        Run("wait 6", "press UIHandler.OnButtonClick play", "wait 1", "press UIHandler.OnButtonClick carrer", "wait 1", "press UIHandler.OnButtonClick ls", "wait 2");
         Assert.Equal("INGame", Engine.CurrentScene);
         Relaunch();
-        Run("wait 6", "press UIHandler.OnButtonClick play", "wait 4", "press UIHandler.OnButtonClick carrer", "wait 1", "press UIHandler.OnButtonClick ls", "wait 1");
+        Run("wait 6", "press UIHandler.OnButtonClick play", "wait 1", "press UIHandler.OnButtonClick carrer", "wait 1", "press UIHandler.OnButtonClick ls", "wait 1");
         Assert.Equal(15, Find<LevelSelectionHandler>().mbtn_levels.Count(b => b.interactable));
     }
 

@@ -132,26 +132,69 @@ public class TutorialTests : MatchTest
         Dismiss();
         Assert.Equal(11, Stage);
         Assert.Contains(1, PlayGameServicesHandler.Instance.unlockedAchievements);
+        // The stage-8 pin's timer is over and holds no time against this one.
+        Run("wait 3");
         Tap();
         Tap();
         Tap();
         Run("wait 2.1");
         Assert.Equal(eCharacterActionState.Winner, StaticVariables.playerActionState);
-        Run("wait 6", "press InGameUIManager.OnButtonClick home", "wait 2.5");
+        Run("wait 7", "press InGameUIManager.OnButtonClick home", "wait 2.5");
         Assert.Equal(100, Stage);
         Run("wait 4", "press UIHandler.OnButtonClick play", "wait 1");
         Assert.Equal(new[] { 5 }, ActivePages());
     }
 
     [Fact]
-    public void LaterLaunchResumesAStoredStage()
+    public void LosingThePinnedLessonShowsTheFailPage()
     {
-        PlayerPrefs.SetInt("TutorialDone", 4);
+        ToStage7();
+        Dismiss();
+        for (int i = 0; i < 3; i++) Tap(false);
+        Assert.Contains("AI WON", Output("wait 6.1"));
+        Run("wait 5.1");
+        Assert.True(InGameUIManager.Instance.mg_levelFailPage.activeSelf);
+    }
+
+    void PinAndWin()
+    {
+        Run("state Opponent LayOnFloor");
+        Input("pin");
+        Tap();
+        Tap();
+        Tap();
+        Run("wait 2.1");
+    }
+
+    [Fact]
+    public void ATutorialResumedBelowStage7IsAFightThatCanBeWon()
+    {
+        PlayerPrefs.SetInt("TutorialDone", 5);
         StartTutorial();
-        Assert.True(Lessons.mg_tutorialGroup.activeSelf);
         Assert.False(Lessons.mImg_TutorialPanel.gameObject.activeSelf);
-        Assert.True(Lessons.mImg_grappleBtn.enabled);
-        Assert.Equal(0f, Lessons.script_opponentBehaviour.AI_Difficulty);
-        Assert.Equal(4, Stage);
+        Assert.Contains("AI ATTACK", Output("wait 3.2"));
+        // An attack that was a grapple opened its lesson; the host ends the move.
+        if (Lessons.mImg_TutorialPanel.gameObject.activeSelf) Dismiss();
+        Run("event Opponent Idle");
+        PinAndWin();
+        Assert.Equal(eCharacterActionState.Winner, StaticVariables.playerActionState);
+        Run("wait 7", "press InGameUIManager.OnButtonClick home", "wait 8", "press UIHandler.OnButtonClick play", "wait 1");
+        Assert.Equal(100, Stage);
+        Assert.Equal(new[] { 5 }, ActivePages());
+    }
+
+    [Fact]
+    public void ATutorialResumedAtStage8ShowsLesson9AfterItsPin()
+    {
+        PlayerPrefs.SetInt("TutorialDone", 8);
+        StartTutorial();
+        Input("grapple");
+        Run("event Player ActivateCounterOrChallenge");
+        Run("press SpecialMovesHandler.OnButtonInput " + Find<SpecialMovesHandler>().mtext_swipeDirection.text.Split(' ')[1].ToLower());
+        Run("event Player OpponentSignatureTake", "event Player ShakeCameraCall");
+        PinAndWin();
+        Assert.Equal(9, Stage);
+        Assert.Contains("HIGHFLY", Lessons.mtext_tutorial.text);
+        Assert.NotEqual(eCharacterActionState.Winner, StaticVariables.playerActionState);
     }
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time => (float)Engine.scaledTime;
-        public static float unscaledTime => (float)Engine.unscaledTime;
         public static int frameCount { get; internal set; }
     }
 
@@ -206,7 +205,6 @@ namespace UnityEngine
                 if (co.done) return;
                 if (!more) { co.stack.Pop(); continue; }
                 object y = top.Current;
-                if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 if (y is Coroutine other) { co.waitFor = other; if (other.done) continue; return; }
                 co.resumeAt = scaledTime + (y is WaitForSeconds w ? w.seconds : 0);
                 co.resumeFrame = Time.frameCount + 1;

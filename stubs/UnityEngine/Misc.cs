@@ -18,10 +18,8 @@ namespace UnityEngine
         public static string FilePath;
 
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
-        public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteKey(string key) => values.Remove(key);
@@ -33,8 +31,8 @@ namespace UnityEngine
         public static void Save()
         {
             if (FilePath == null) return;
-            File.WriteAllLines(FilePath, values.Select(p => (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" + Escape(p.Key) + "\t"
-                + Escape(p.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
+            File.WriteAllLines(FilePath, values.Select(p => (p.Value is int ? "i" : "s") + "\t" + Escape(p.Key) + "\t"
+                + Escape(Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
         }
 
         /// <summary>Replaces the values with those saved in path, if the file exists.</summary>
@@ -48,7 +46,7 @@ namespace UnityEngine
                 string[] p = line.Split('\t');
                 if (p.Length != 3) continue;
                 string key = Unescape(p[1]), v = Unescape(p[2]);
-                values[key] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                values[key] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)v;
             }
         }
 
@@ -63,7 +61,7 @@ namespace UnityEngine
         public static void LogException(Exception e) => Console.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
     }
 
-    public enum KeyCode { None, Escape, Space, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
+    public enum KeyCode { L }
 
     public static class Input
     {
@@ -97,9 +95,8 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool isPlaying { get; private set; }
-        public AudioClip lastOneShot { get; private set; }
         public void Play() => isPlaying = true;
-        public void PlayOneShot(AudioClip oneShot) => lastOneShot = oneShot;
+        public void PlayOneShot(AudioClip oneShot) { }
     }
 
     public class Camera : Behaviour
@@ -159,7 +156,7 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer { public float time = 5; }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { MiddleCenter }
 
     [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component

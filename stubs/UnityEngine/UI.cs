@@ -26,5 +26,8 @@ namespace UnityEngine.UI
     public class Button : Behaviour
     {
         public bool interactable = true;
+
+        /// <summary>The On Click () entry the scene gives the button: "Component.Method" and the argument it passes.</summary>
+        public string onClickMethod, onClickArgument;
     }
 }

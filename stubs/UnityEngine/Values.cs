@@ -95,20 +95,6 @@ namespace UnityEngine
             float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
             return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
         }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                double sp = 2 * (w * x - y * z);
-                double ex = Math.Abs(sp) >= 1 ? Math.CopySign(90, sp) : Math.Asin(sp) * 180 / Math.PI;
-                double ey = Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y)) * 180 / Math.PI;
-                double ez = Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z)) * 180 / Math.PI;
-                return new Vector3((float)((ex + 360) % 360), (float)((ey + 360) % 360), (float)((ez + 360) % 360));
-            }
-        }
-
-        public override string ToString() => eulerAngles.ToString();
     }
 
     public struct Color
@@ -118,7 +104,6 @@ namespace UnityEngine
         public static Color red => new Color(1, 0, 0);
         public static Color white => new Color(1, 1, 1);
         public static Color clear => new Color(0, 0, 0, 0);
-        public override string ToString() => $"RGBA({r:0.##}, {g:0.##}, {b:0.##}, {a:0.##})";
     }
 
     public struct Color32
