@@ -204,7 +204,7 @@ public static partial class Scenes
         lessons.mcanvasgrp_rightPunch = Comp<CanvasGroup>("PunchPrompt", lessons.mg_tutorialGroup);
         lessons.mcanvasgrp_leftKick = Comp<CanvasGroup>("KickPrompt", lessons.mg_tutorialGroup);
         lessons.mcanvasgrp_rightPunch.alpha = lessons.mcanvasgrp_leftKick.alpha = 0;
-        lessons.mImg_TutorialPanel = Comp<Image>("TutorialPanel", lessons.mg_tutorialGroup);
+        lessons.mImg_TutorialPanel = Comp<Image>("TutorialPanel", lessons.mg_tutorialGroup, false);
         lessons.mtext_tutorial = Label("Text", lessons.mImg_TutorialPanel.gameObject);
         Button("Continue", lessons.mImg_TutorialPanel.gameObject, "TutorialManager.ShowTutorial", "-1");
         lessons.mImg_specialInstruction = Comp<Image>("Instruction", lessons.mg_tutorialGroup);
