@@ -166,7 +166,7 @@ public static partial class Scenes
         welcomeEffect.PouUpobjects = new[] { Label("Welcome", uiHandler.Go_WelcomePopUp, "Welcome to the ring!").gameObject };
         MenuButton("Ok", uiHandler.Go_WelcomePopUp, "welcome");
 
-        // Mode, career, credits and rating pages.
+        // Mode, career and rating pages.
         MenuButton("QuickButton", pages[5], "quick");
         MenuButton("CareerButton", pages[5], "carrer");
         MenuButton("LevelsButton", pages[7], "ls");
