@@ -3,21 +3,6 @@ using Xunit;
 
 public class MatchEndTests : MatchTest
 {
-    void PinDownedOpponent()
-    {
-        Run("state Opponent LayOnFloor");
-        Input("pin");
-    }
-
-    void WinByPin()
-    {
-        PinDownedOpponent();
-        Tap();
-        Tap();
-        Tap();
-        Run("wait 2.1");
-    }
-
     [Fact]
     public void PinningTheOpponentCountsEachHitAndAMissLetsItGetUp()
     {
@@ -54,7 +39,7 @@ public class MatchEndTests : MatchTest
         StartMatch();
         Input("grapple");
         Run("event Player ActivateCounterOrChallenge");
-        Run("press SpecialMovesHandler.OnButtonInput " + Find<SpecialMovesHandler>().mtext_swipeDirection.text.Split(' ')[1].ToLower());
+        Run("press SpecialMovesHandler.OnButtonInput " + Direction);
         Run("event Player OpponentSignatureTake", "event Player ShakeCameraCall", "event Player OpponentGetUp", "wait 3.1");
         PinDownedOpponent();
         // Hits placed 2 s apart carry the pin past the get-up's 6 s.

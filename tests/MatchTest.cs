@@ -39,5 +39,23 @@ public abstract class MatchTest : GameTest
         Input("tap");
     }
 
+    /// <summary>The direction the swipe prompt asks for.</summary>
+    protected static string Direction => Find<SpecialMovesHandler>().mtext_swipeDirection.text.Split(' ')[1].ToLower();
+
+    protected void PinDownedOpponent()
+    {
+        Run("state Opponent LayOnFloor");
+        Input("pin");
+    }
+
+    protected void WinByPin()
+    {
+        PinDownedOpponent();
+        Tap();
+        Tap();
+        Tap();
+        Run("wait 2.1");
+    }
+
     protected static float Fill(Image bar) => bar.fillAmount;
 }

@@ -135,8 +135,6 @@ public class MatchTests : MatchTest
         Run("event Player ActivateCounterOrChallenge");
     }
 
-    string Direction => Find<SpecialMovesHandler>().mtext_swipeDirection.text.Split(' ')[1].ToLower();
-
     [Fact]
     public void RightSwipeDoesASignatureThatLandsAndBothGetUp()
     {

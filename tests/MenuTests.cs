@@ -51,7 +51,6 @@ public class MenuTests : GameTest
         Assert.Equal(new[] { 0 }, ActivePages());
         Assert.Equal(new[] { 0 }, UIHandler.Instance.UIPage_List);
 
-
         // A page opened before the title's intro replays cancels the intro; the menu keeps answering.
         Run("press UIHandler.OnButtonClick store", "wait 3", "press UIHandler.OnButtonClick back", "wait 1");
         Assert.Equal(new[] { 0 }, ActivePages());

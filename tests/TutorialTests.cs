@@ -112,7 +112,7 @@ public class TutorialTests : MatchTest
         Run("event Player ActivateCounterOrChallenge");
         Assert.Equal(8, Stage);
         Dismiss();
-        Run("press SpecialMovesHandler.OnButtonInput " + Find<SpecialMovesHandler>().mtext_swipeDirection.text.Split(' ')[1].ToLower());
+        Run("press SpecialMovesHandler.OnButtonInput " + Direction);
         Run("event Player OpponentSignatureTake", "event Player ShakeCameraCall", "state Opponent LayOnFloor");
         Input("pin");
         Tap();
@@ -156,16 +156,6 @@ public class TutorialTests : MatchTest
         Assert.True(InGameUIManager.Instance.mg_levelFailPage.activeSelf);
     }
 
-    void PinAndWin()
-    {
-        Run("state Opponent LayOnFloor");
-        Input("pin");
-        Tap();
-        Tap();
-        Tap();
-        Run("wait 2.1");
-    }
-
     [Fact]
     public void ATutorialResumedBelowStage7IsAFightThatCanBeWon()
     {
@@ -176,7 +166,7 @@ public class TutorialTests : MatchTest
         // An attack that was a grapple opened its lesson; the host ends the move.
         if (Lessons.mImg_TutorialPanel.gameObject.activeSelf) Dismiss();
         Run("event Opponent Idle");
-        PinAndWin();
+        WinByPin();
         Assert.Equal(eCharacterActionState.Winner, StaticVariables.playerActionState);
         Run("wait 7", "press InGameUIManager.OnButtonClick home", "wait 8", "press UIHandler.OnButtonClick play", "wait 1");
         Assert.Equal(100, Stage);
@@ -190,9 +180,9 @@ public class TutorialTests : MatchTest
         StartTutorial();
         Input("grapple");
         Run("event Player ActivateCounterOrChallenge");
-        Run("press SpecialMovesHandler.OnButtonInput " + Find<SpecialMovesHandler>().mtext_swipeDirection.text.Split(' ')[1].ToLower());
+        Run("press SpecialMovesHandler.OnButtonInput " + Direction);
         Run("event Player OpponentSignatureTake", "event Player ShakeCameraCall");
-        PinAndWin();
+        WinByPin();
         Assert.Equal(9, Stage);
         Assert.Contains("HIGHFLY", Lessons.mtext_tutorial.text);
         Assert.NotEqual(eCharacterActionState.Winner, StaticVariables.playerActionState);
