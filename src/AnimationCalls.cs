@@ -418,7 +418,7 @@ public class AnimationCalls : MonoBehaviour {
 		else
 		{
 			anim_This.gameObject.SendMessage("StartAttackCoroutine");
-			StaticVariables.playerActionState = eCharacterActionState.Idle;
+			StaticVariables.opponentActionState = eCharacterActionState.Idle;
 		}
 	}
 

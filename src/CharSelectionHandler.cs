@@ -66,6 +66,8 @@ public class CharSelectionHandler : MonoBehaviour
     public PlayerDetailsAnimation script_aiDetailsAnimation;
     public CharacterBuyHandler script_characterBuyHandler;
 
+    Coroutine _playerActivation, _aiActivation;
+
     void Awake()
     {
         Instance = this;
@@ -207,7 +209,7 @@ public class CharSelectionHandler : MonoBehaviour
             char[] unlockedWrestlers = PlayerPrefs.GetString(StaticVariables.sv_sprefUnlockedWrestlers).ToCharArray();
             int distanceFirst = 0;
             // No break, so this keeps the last '1' in the string, not the first; with no '1' at
-            // all it stays 0.
+            // all it stays 0. It is only the first pick; a saved pick is kept.
             for (int i = 0; i < unlockedWrestlers.Length; i++)
             {
                 if(unlockedWrestlers[i]=='1')
@@ -215,7 +217,10 @@ public class CharSelectionHandler : MonoBehaviour
                     distanceFirst = i;
                 }
             }
-            PlayerPrefs.SetInt(StaticVariables.Quick_Player, distanceFirst);
+            if (!PlayerPrefs.HasKey(StaticVariables.Quick_Player))
+            {
+                PlayerPrefs.SetInt(StaticVariables.Quick_Player, distanceFirst);
+            }
             // When coming back from a match the index kept in StaticVariables is used instead of
             // the stored quick pick.
             if (!StaticVariables.sv_bisFromIngame)
@@ -237,11 +242,11 @@ public class CharSelectionHandler : MonoBehaviour
                 Selection_Buttons[i].SetActive(true);
             }
 
-            // The AI may not mirror the player; bumping it past the end is clamped next, which can
-            // make them equal again when the player is the last fighter.
+            // The AI may not mirror the player: it moves to the next fighter, or to the one before
+            // when the player is the last fighter.
             if (Player_Index == AI_Index)
             {
-                AI_Index++;
+                AI_Index = AI_Index < Player.Count - 1 ? AI_Index + 1 : AI_Index - 1;
             }
             // The clamp uses the player list count, so both lists are assumed to be the same
             // length.
@@ -390,6 +395,7 @@ public class CharSelectionHandler : MonoBehaviour
         Player_Buttonvisibility();
         SetPrefs();
         StaticVariables.sv_iselectedAIWrestler = AI_Index;
+        SetSpecialMove_Val_AI();
     }
 
     public void AI_SelectionPrev()
@@ -409,6 +415,7 @@ public class CharSelectionHandler : MonoBehaviour
         Player_Buttonvisibility();
         SetPrefs();
         StaticVariables.sv_iselectedAIWrestler = AI_Index;
+        SetSpecialMove_Val_AI();
     }
     /// <summary>
     /// Every fighter is hidden and reset to the spawn point first, so only the chosen one is
@@ -425,10 +432,14 @@ public class CharSelectionHandler : MonoBehaviour
 
         }
         // After a match the fighter appears after a 1 second delay; the coroutine then clears the
-        // flag, so later switches appear at once.
+        // flag, so later switches appear at once. A switch within the delay replaces the pending one.
         if (StaticVariables.sv_bisFromIngame)
         {
-            StartCoroutine(PlayerActivation(1f, index));
+            if (_playerActivation != null)
+            {
+                StopCoroutine(_playerActivation);
+            }
+            _playerActivation = StartCoroutine(PlayerActivation(1f, index));
         }
         else
         {
@@ -454,7 +465,11 @@ public class CharSelectionHandler : MonoBehaviour
         }
         if (StaticVariables.sv_bisFromIngame)
         {
-            StartCoroutine(AIActivation(1f, index));
+            if (_aiActivation != null)
+            {
+                StopCoroutine(_aiActivation);
+            }
+            _aiActivation = StartCoroutine(AIActivation(1f, index));
         }
         else
         {

@@ -46,8 +46,8 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 	void OnDisable () {
-		if (instance != null) {
-			instance = this;
+		if (instance == this) {
+			instance = null;
 		}
 	}
 	void Awake() {

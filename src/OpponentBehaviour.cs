@@ -142,7 +142,8 @@ public class OpponentBehaviour : MonoBehaviour
         {
             TutorialManager.Instance.ShowTutorial(7);
         }
-        // A pending get-up's DelayInAIAttack would set the pinned player back to Idle.
+        // A pending get-up's DelayInAIAttack would set this wrestler back to Idle and restart its
+        // attacks during the pin.
         script_animCalls.CancelInvoke("DelayInAIAttack");
         script_animController.PinAnimation();
         GameManager.instance.CallBackRef(PinChallengeResult);

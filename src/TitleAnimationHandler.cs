@@ -144,7 +144,7 @@ public class TitleAnimationHandler : MonoBehaviour
 		{
 			iTween.Stop ( gameObject );
 		}
-		else if ( mImg_worldManiaTitle.gameObject.GetComponent<iTween>() )
+		if ( mImg_worldManiaTitle.gameObject.GetComponent<iTween>() )
 		{
 			iTween.Stop ( mImg_worldManiaTitle.gameObject );
 		}

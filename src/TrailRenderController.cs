@@ -5,6 +5,7 @@ public class TrailRenderController : MonoBehaviour
 {
 	public TrailRenderer trail_punch;
 	public TrailRenderer trail_kick;
+	Coroutine _punchDeactivate, _kickDeactivate;
 
 	public void PunchActivate()
 	{
@@ -12,7 +13,12 @@ public class TrailRenderController : MonoBehaviour
 		// to fade.
 		trail_punch.enabled = true;
 			trail_punch.time = 0.45f;
-		StartCoroutine ( PunchDeactivate ( 0.55f ));
+		// A new punch restarts the countdown, so an earlier one does not cut its trail short.
+		if ( _punchDeactivate != null )
+		{
+			StopCoroutine ( _punchDeactivate );
+		}
+		_punchDeactivate = StartCoroutine ( PunchDeactivate ( 0.55f ));
 	}
 
 	IEnumerator PunchDeactivate ( float _delay)
@@ -25,7 +31,11 @@ public class TrailRenderController : MonoBehaviour
 	{
 		trail_kick.enabled = true;
 			trail_kick.time = 0.45f;
-		StartCoroutine ( KickDeactivate ( 0.55f ));
+		if ( _kickDeactivate != null )
+		{
+			StopCoroutine ( _kickDeactivate );
+		}
+		_kickDeactivate = StartCoroutine ( KickDeactivate ( 0.55f ));
 	}
 
 	IEnumerator KickDeactivate (float _delay)

@@ -516,9 +516,8 @@ public class UIHandler : MonoBehaviour
         else if (_currindex == 0)
         {
             StartCoroutine(TitleAnimationHandler.Instance.CallInTitle(1f));
-            // This is reached on every return to the title page. MyAdsManager.myScript is not
-            // null-checked here, unlike the other calls in this class.
-            if (MyAdsManager.myScript.Check_DiscountPopUp())
+            // This is reached on every return to the title page.
+            if (MyAdsManager.myScript && MyAdsManager.myScript.Check_DiscountPopUp())
             {
                 // The discount popup and the welcome popup are exclusive. Only one of them is
                 // scheduled, 2 seconds after the title comes in.

@@ -218,6 +218,11 @@ public class MatchTests : MatchTest
         Assert.Equal(eCameraState.OpponentSpecialCamera, StaticVariables.cameraState);
         Run("event Opponent ShakeCameraCall");
         Assert.Equal(0.86f, Fill(Manager.mImg_PlayerHealthBar), 3);
+        // Six seconds after the get-up the opponent attacks again; the player's punch goes on.
+        Run("event Opponent OpponentGetUp", "wait 5.8");
+        Input("punch");
+        Run("wait 0.3");
+        Assert.Equal(eCharacterActionState.Punch, StaticVariables.playerActionState);
     }
 
     [Fact]

@@ -55,6 +55,12 @@ public class MenuTests : GameTest
         Run("press UIHandler.OnButtonClick store", "wait 3", "press UIHandler.OnButtonClick back", "wait 1");
         Assert.Equal(new[] { 0 }, ActivePages());
         Assert.Contains("no active button", Output("press UIHandler.OnButtonClick credits"));
+
+        // Forward to the title with no ads manager in the scene: the title still tweens in.
+        MyAdsManager.myScript = null;
+        Run("press UIHandler.OnButtonClick rate", "wait 1", "press UIHandler.OnButtonClick notrated", "wait 1");
+        Assert.Equal(new[] { 0 }, ActivePages());
+        Assert.Equal(Vector3.one, Page(0).transform.localScale);
     }
 
     [Fact]

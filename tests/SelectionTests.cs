@@ -31,7 +31,7 @@ public class SelectionTests : GameTest
         Run("press CharSelectionHandler.AI_SelectionNext");
         Assert.Equal((2, 3), (StaticVariables.sv_iselectedWrestler, StaticVariables.sv_iselectedAIWrestler));
         Assert.Equal((2, 3), (PlayerPrefs.GetInt("QuickPlayer"), PlayerPrefs.GetInt("QuickAI")));
-        Assert.Equal(3, StaticVariables.sv_iwrestlerSpecial);
+        Assert.Equal((3, 1), (StaticVariables.sv_iwrestlerSpecial, StaticVariables.sv_iwrestlerSpecial_AI));
 
         // Next and Prev are pressed only while shown; with the opponent on the last wrestler the
         // player's Next hides one before it.
@@ -86,9 +86,10 @@ public class SelectionTests : GameTest
         Assert.Equal(3500, StoreManager.GetCoins());
         Assert.Equal(new[] { 3 }, ActivePages());
 
-        // Back on the quick page, the choice starts from the last unlocked wrestler.
-        Run("wait 4", "press UIHandler.OnButtonClick back", "wait 2", "press CharSelectionHandler.PlayerSelectionPrev");
-        Assert.Equal(2, Quick.Player_Index);
+        // Back on the quick page, the saved choice is kept.
+        Run("wait 4", "press UIHandler.OnButtonClick back", "wait 2");
+        Assert.Equal(9, Quick.Player_Index);
+        while (Quick.Player_Index > 2) Run("press CharSelectionHandler.PlayerSelectionPrev");
         Run("press CharSelectionHandler.onButtonClick video_wrestler", "press CharSelectionHandler.onButtonClick video_wrestler");
         Assert.Equal("1", Buy.mtext_videoCount.text);
         Assert.Equal('0', PlayerPrefs.GetString("UnlockedWrestlers")[2]);
