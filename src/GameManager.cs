@@ -572,9 +572,9 @@ public class GameManager : MonoBehaviour {
 	public void InstantiatePlayer(){
 
 		if (PlayerPrefs.GetString (StaticVariables.Gamemodestring) == "quick") {
-			_playerObj = Instantiate(pref_playerCharacters[StaticVariables.sv_iselectedWrestler], pref_playerCharacters[StaticVariables.sv_iselectedWrestler].transform.position, Quaternion.identity) as GameObject;
+			_playerObj = Instantiate(pref_playerCharacters[StaticVariables.sv_iselectedWrestler], pref_playerCharacters[StaticVariables.sv_iselectedWrestler].transform.position, Quaternion.identity);
 		} else {
-			_playerObj = Instantiate(pref_playerCharacters[PlayerPrefs.GetInt(StaticVariables.Carrer_Player)], pref_playerCharacters[PlayerPrefs.GetInt(StaticVariables.Carrer_Player)].transform.position, Quaternion.identity) as GameObject;
+			_playerObj = Instantiate(pref_playerCharacters[PlayerPrefs.GetInt(StaticVariables.Carrer_Player)], pref_playerCharacters[PlayerPrefs.GetInt(StaticVariables.Carrer_Player)].transform.position, Quaternion.identity);
 			// The special's animation and the pin spot read the spawned wrestler's index and special.
 			StaticVariables.sv_iselectedWrestler = PlayerPrefs.GetInt(StaticVariables.Carrer_Player);
 			CharSelectionHandler.SetSpecialMove_Val_Player();
@@ -603,13 +603,13 @@ public class GameManager : MonoBehaviour {
 			print (StaticVariables.sv_iselectedWrestler);
 			CheckEnemy();
 			StaticVariables.sv_iselectedAIWrestler = enemy;
-			_aiObj = Instantiate(pref_opponentCharacters[StaticVariables.sv_iselectedAIWrestler], pref_opponentCharacters[StaticVariables.sv_iselectedAIWrestler].transform.position, Quaternion.identity) as GameObject;
+			_aiObj = Instantiate(pref_opponentCharacters[StaticVariables.sv_iselectedAIWrestler], pref_opponentCharacters[StaticVariables.sv_iselectedAIWrestler].transform.position, Quaternion.identity);
 		} else if (PlayerPrefs.GetString (StaticVariables.Gamemodestring) == "carrer") {
 			if (PlayerPrefs.GetInt (StaticVariables.sv_iprefCurrentLevel) <= 9) {
 				// For levels 1 to 9 the opponent is the prefab at level - 1, unless that is the
 				// player's career wrestler, in which case the next prefab is used. For example,
 				// level 3 with career player 2 gives index 3, and with player 1 gives index 2.
-				_aiObj = Instantiate(pref_opponentCharacters[PlayerPrefs.GetInt(StaticVariables.sv_iprefCurrentLevel) - 1 == PlayerPrefs.GetInt(StaticVariables.Carrer_Player) ? PlayerPrefs.GetInt (StaticVariables.sv_iprefCurrentLevel) : PlayerPrefs.GetInt(StaticVariables.sv_iprefCurrentLevel)-1], pref_opponentCharacters[0].transform.position, Quaternion.identity) as GameObject;
+				_aiObj = Instantiate(pref_opponentCharacters[PlayerPrefs.GetInt(StaticVariables.sv_iprefCurrentLevel) - 1 == PlayerPrefs.GetInt(StaticVariables.Carrer_Player) ? PlayerPrefs.GetInt (StaticVariables.sv_iprefCurrentLevel) : PlayerPrefs.GetInt(StaticVariables.sv_iprefCurrentLevel)-1], pref_opponentCharacters[0].transform.position, Quaternion.identity);
 			}
 			// Levels 1 to 9 only set difficulty and special here on the opponent spawned above.
 			// Levels 10 to 15 spawn their own opponent inside the case. Any level outside 1 to 15
@@ -654,12 +654,12 @@ public class GameManager : MonoBehaviour {
 				SetSpecialMove_Val_AI (9);
 				break;
 			case 10:
-				_aiObj = Instantiate(pref_opponentCharacters[PlayerPrefs.GetInt(StaticVariables.sv_iprefCurrentLevel) - 1 == PlayerPrefs.GetInt(StaticVariables.Carrer_Player) ? 0 : PlayerPrefs.GetInt (StaticVariables.sv_iprefCurrentLevel) - 1], pref_opponentCharacters[PlayerPrefs.GetInt (StaticVariables.sv_iprefCurrentLevel) - 1 == PlayerPrefs.GetInt (StaticVariables.Carrer_Player) ? 0 : PlayerPrefs.GetInt (StaticVariables.sv_iprefCurrentLevel) - 1].transform.position, Quaternion.identity) as GameObject;
+				_aiObj = Instantiate(pref_opponentCharacters[PlayerPrefs.GetInt(StaticVariables.sv_iprefCurrentLevel) - 1 == PlayerPrefs.GetInt(StaticVariables.Carrer_Player) ? 0 : PlayerPrefs.GetInt (StaticVariables.sv_iprefCurrentLevel) - 1], pref_opponentCharacters[PlayerPrefs.GetInt (StaticVariables.sv_iprefCurrentLevel) - 1 == PlayerPrefs.GetInt (StaticVariables.Carrer_Player) ? 0 : PlayerPrefs.GetInt (StaticVariables.sv_iprefCurrentLevel) - 1].transform.position, Quaternion.identity);
 				_aiObj.GetComponent<OpponentBehaviour>().AI_Difficulty =1f;
 				SetSpecialMove_Val_AI (9);
 				break;
 			case 11:
-				_aiObj = Instantiate(pref_opponentCharacters[6], pref_opponentCharacters[6].transform.position, Quaternion.identity) as GameObject;
+				_aiObj = Instantiate(pref_opponentCharacters[6], pref_opponentCharacters[6].transform.position, Quaternion.identity);
 				_aiObj.GetComponent<OpponentBehaviour>().AI_Difficulty =1f;
 				SetSpecialMove_Val_AI (6);
 				break;
@@ -670,7 +670,7 @@ public class GameManager : MonoBehaviour {
 				rand_opponent = UnityEngine.Random.Range(0, 9);
 
 				_aiObj = Instantiate(pref_opponentCharacters[rand_opponent == PlayerPrefs.GetInt(StaticVariables.Carrer_Player) ? 6 : rand_opponent],
-					pref_opponentCharacters[rand_opponent == PlayerPrefs.GetInt(StaticVariables.Carrer_Player) ? 5 : rand_opponent].transform.position, Quaternion.identity) as GameObject;
+					pref_opponentCharacters[rand_opponent == PlayerPrefs.GetInt(StaticVariables.Carrer_Player) ? 5 : rand_opponent].transform.position, Quaternion.identity);
 				_aiObj.GetComponent<OpponentBehaviour>().AI_Difficulty =1f;
 				SetSpecialMove_Val_AI (2);
 				break;
@@ -678,7 +678,7 @@ public class GameManager : MonoBehaviour {
 				rand_opponent = UnityEngine.Random.Range(0, 9);
 
 				_aiObj = Instantiate(pref_opponentCharacters[rand_opponent == PlayerPrefs.GetInt(StaticVariables.Carrer_Player) ? 8 : rand_opponent],
-					pref_opponentCharacters[rand_opponent == PlayerPrefs.GetInt(StaticVariables.Carrer_Player) ? 5 : rand_opponent].transform.position, Quaternion.identity) as GameObject;
+					pref_opponentCharacters[rand_opponent == PlayerPrefs.GetInt(StaticVariables.Carrer_Player) ? 5 : rand_opponent].transform.position, Quaternion.identity);
 				_aiObj.GetComponent<OpponentBehaviour>().AI_Difficulty =1f;
 				SetSpecialMove_Val_AI (7);
 				break;
@@ -686,7 +686,7 @@ public class GameManager : MonoBehaviour {
 				rand_opponent = UnityEngine.Random.Range(0, 9);
 
 				_aiObj = Instantiate(pref_opponentCharacters[rand_opponent == PlayerPrefs.GetInt(StaticVariables.Carrer_Player) ? 5 : rand_opponent],
-					pref_opponentCharacters[rand_opponent == PlayerPrefs.GetInt(StaticVariables.Carrer_Player) ? 5 : rand_opponent].transform.position, Quaternion.identity) as GameObject;
+					pref_opponentCharacters[rand_opponent == PlayerPrefs.GetInt(StaticVariables.Carrer_Player) ? 5 : rand_opponent].transform.position, Quaternion.identity);
 				_aiObj.GetComponent<OpponentBehaviour>().AI_Difficulty =1f;
 				SetSpecialMove_Val_AI (4);
 				break;
@@ -696,7 +696,7 @@ public class GameManager : MonoBehaviour {
 				// Level 15 always spawns the prefab at the player's own career index. The random
 				// draw above is not used here.
 				_aiObj = Instantiate(pref_opponentCharacters[PlayerPrefs.GetInt(StaticVariables.Carrer_Player)],
-					pref_opponentCharacters[PlayerPrefs.GetInt(StaticVariables.Carrer_Player)].transform.position, Quaternion.identity) as GameObject;
+					pref_opponentCharacters[PlayerPrefs.GetInt(StaticVariables.Carrer_Player)].transform.position, Quaternion.identity);
 				_aiObj.GetComponent<OpponentBehaviour>().AI_Difficulty =1f;
 				SetSpecialMove_Val_AI (8);
 				break;
