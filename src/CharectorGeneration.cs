@@ -13,9 +13,9 @@ public class CharectorGeneration : MonoBehaviour
 
     GameObject InstatiatedPlayer;
     GameObject InstatiatedOpponent;
-    int i = 0;
-    int j = 0;
-    int k = 0;
+    int mi_playerSpawnIndex = 0;
+    int mi_opponentSpawnIndex = 0;
+    int mi_careerSpawnIndex = 0;
     int l = 0;
     // Use this for initialization
     void Start()
@@ -32,41 +32,41 @@ public class CharectorGeneration : MonoBehaviour
     {
         // The cancel runs before the last instantiate, so the final index is still spawned; an
         // empty list throws instead.
-        if (i == PlayerChar.Count - 1)
+        if (mi_playerSpawnIndex == PlayerChar.Count - 1)
         {
             CancelInvoke("playerspawn");
         }
-        InstatiatedPlayer = Instantiate(PlayerChar[i], PlayerChar[i].transform.position, Quaternion.identity);
-        PlayerChar[i] = InstatiatedPlayer;
+        InstatiatedPlayer = Instantiate(PlayerChar[mi_playerSpawnIndex], PlayerChar[mi_playerSpawnIndex].transform.position, Quaternion.identity);
+        PlayerChar[mi_playerSpawnIndex] = InstatiatedPlayer;
         // Career and quick lists share the same instances, so PlayerChar_Carrer must have at least
         // as many entries as PlayerChar.
-        PlayerChar_Carrer[i] = InstatiatedPlayer;
+        PlayerChar_Carrer[mi_playerSpawnIndex] = InstatiatedPlayer;
         InstatiatedPlayer.SetActive(false);
-        i++;
+        mi_playerSpawnIndex++;
     }
 
     void opponentspawn()
     {
-        if (j == OpponentChar.Count - 1)
+        if (mi_opponentSpawnIndex == OpponentChar.Count - 1)
         {
             CancelInvoke("opponentspawn");
         }
-        InstatiatedOpponent = Instantiate(OpponentChar[j], OpponentChar[j].transform.position, Quaternion.identity);
-        OpponentChar[j] = InstatiatedOpponent;
+        InstatiatedOpponent = Instantiate(OpponentChar[mi_opponentSpawnIndex], OpponentChar[mi_opponentSpawnIndex].transform.position, Quaternion.identity);
+        OpponentChar[mi_opponentSpawnIndex] = InstatiatedOpponent;
         InstatiatedOpponent.SetActive(false);
-        j++;
+        mi_opponentSpawnIndex++;
     }
 
     void playercarrerspawn()
     {
 
-        if (k == PlayerChar_Carrer.Count - 1)
+        if (mi_careerSpawnIndex == PlayerChar_Carrer.Count - 1)
         {
             CancelInvoke("playercarrerspawn");
         }
-        InstatiatedPlayer = Instantiate(PlayerChar_Carrer[k]);
-        PlayerChar_Carrer[k] = InstatiatedPlayer;
+        InstatiatedPlayer = Instantiate(PlayerChar_Carrer[mi_careerSpawnIndex]);
+        PlayerChar_Carrer[mi_careerSpawnIndex] = InstatiatedPlayer;
         InstatiatedPlayer.SetActive(false);
-        k++;
+        mi_careerSpawnIndex++;
     }
 }
