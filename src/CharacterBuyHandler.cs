@@ -69,9 +69,9 @@ public class CharacterBuyHandler : MonoBehaviour
     {
         // Each successful video adds one. Once the count reaches mi_arrayWatchVideoCount for the
         // index, the wrestler is unlocked.
-        int _temp = PlayerPrefs.GetInt("wrestlerUnlocked_" + mi_index);
-        _temp += 1;
-        PlayerPrefs.SetInt("wrestlerUnlocked_" + mi_index, _temp);
+        int _videosWatched = PlayerPrefs.GetInt("wrestlerUnlocked_" + mi_index);
+        _videosWatched += 1;
+        PlayerPrefs.SetInt("wrestlerUnlocked_" + mi_index, _videosWatched);
 
         if (mi_arrayWatchVideoCount[mi_index] <= PlayerPrefs.GetInt("wrestlerUnlocked_" + mi_index))
         {

@@ -5,14 +5,14 @@ public class FruitSalad : MonoBehaviour {
 
 	void Start () {
 		// The object created is an Apple, so Fruit's constructor runs and then Apple's.
-		Fruit a = new Apple();
+		Fruit fruit = new Apple();
 
 		// Both calls bind to Fruit's methods because the variable is declared as Fruit.
-		a.SayHello();
-		a.Chop();
+		fruit.SayHello();
+		fruit.Chop();
 
-		Apple c = (Apple)a;
-		c.SayHello();
-		c.Chop();
+		Apple apple = (Apple)fruit;
+		apple.SayHello();
+		apple.Chop();
 	}
 }
